@@ -11,9 +11,6 @@ namespace OfficeCalendarDataLibrary
 {
     public partial class RemoteSingleton : MarshalByRefObject
     {
-
-        private string connString;
-
         #region Rights Folder Functions
 
         public bool HasWriteRights(int UserID, int OtherUserID, string FolderType)
@@ -181,6 +178,38 @@ namespace OfficeCalendarDataLibrary
 
             return Encode(qwe.ToString());
         }
+
+		private string Encode(string strValue)
+		{
+			char[,] chrArray = {{'a','b','c','d','e','f'},{'g','h','i','j','k','l'},{'m','n','o','p','q','r'},
+								{'s','t','u','v','w','x'},{'y','z','0','1','2','3'},{'4','5','6','7','8','9'}};
+
+			char[] chrArrayShow = {'g','j','m','p','r','w'};
+			char[] chrArrayHide = {'0','2','3','5','6','9'};
+
+			string strReturnString = "";
+
+			//Encoding process starts
+
+			for (int counter = 0; counter < strValue.Length; counter ++)
+			{
+				for (int row = 0; row < 6; row ++)
+				{
+					for (int col = 0; col < 6; col ++)
+					{
+						if (strValue[counter] == chrArray[row,col] )
+						{
+							strReturnString = strReturnString + chrArrayHide[row] + chrArrayShow[col];
+						}
+					}
+				}
+			}
+			
+			//Encoding process is over
+
+			return strReturnString;
+
+		}
         #endregion
     }
 }

@@ -14,7 +14,7 @@ namespace OfficeCalendarDataLibrary
 	using System.Data;
 	using System.Collections;
 	using System.Data.OleDb;
-	using XCryptEngine;
+	using XCrypt;
 	using System.Windows.Forms;
 
 	public partial class RemoteSingleton:MarshalByRefObject 
