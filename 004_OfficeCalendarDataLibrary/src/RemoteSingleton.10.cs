@@ -89,7 +89,7 @@ namespace OfficeCalendarDataLibrary
 						dataContact["Children"] = objContact.Children;
 						dataContact["Companies"] = objContact.Companies;			
 						dataContact["CompanyName"] = objContact.CompanyName;
-						dataContact["CompanyMainTelephoneNumber"] = objContact.Email2Address;
+						dataContact["CompanyMainTelephoneNumber"] = objContact.CompanyMainTelephoneNumber;
 						dataContact["ComputerNetworkName"] = objContact.ComputerNetWorkName;
 						dataContact["CustomerID"] = objContact.CustomerID;
 						dataContact["Department"] = objContact.Department;
@@ -236,7 +236,7 @@ namespace OfficeCalendarDataLibrary
 							dataContact["Children"] = objContact.Children;
 							dataContact["Companies"] = objContact.Companies ;			
 							dataContact["CompanyName"] = objContact.CompanyName ;
-							dataContact["CompanyMainTelephoneNumber"] = objContact.Email2Address ;
+							dataContact["CompanyMainTelephoneNumber"] = objContact.CompanyMainTelephoneNumber ;
 							dataContact["ComputerNetworkName"] = objContact.ComputerNetWorkName ;
 							dataContact["CustomerID"] = objContact.CustomerID;
 							dataContact["Department"] = objContact.Department ;

@@ -580,7 +580,7 @@ namespace OfficeCalendarDataLibrary{
                 strSQL.AppendFormat("RequiredAttendees = '{0}', ", ConvertNullForSQL(appointment.RequiredAttendees));
                 strSQL.AppendFormat("RecDayOfMonth = {0}, ", ConvertNullForSQL(appointment.RecDayOfMonth));
                 strSQL.AppendFormat("RecDayOfWeek = {0}, ", ConvertNullForSQL(appointment.RecDayOfWeek));
-                strSQL.AppendFormat("RecDuration = {0}, ", ConvertNullForSQL(appointment.Duration));
+                strSQL.AppendFormat("RecDuration = {0}, ", ConvertNullForSQL(appointment.RecDuration));
                 strSQL.AppendFormat("RecEndDate = '{0}', ", ConvertNullForSQL(appointment.RecEndDate.ToString()));
                 strSQL.AppendFormat("RecEndTime = '{0}', ", ConvertNullForSQL(appointment.RecEndTime.ToString()));
                 strSQL.AppendFormat("RecInterval = {0}, ", ConvertNullForSQL(appointment.RecInterval));

@@ -82,7 +82,7 @@ namespace OfficeCalendarDataLibrary
 						myRow["Children"] = oItems.Children;
 						myRow["Companies"] = oItems.Companies;
 						myRow["CompanyName"] = oItems.CompanyName;
-						myRow["CompanyMainTelephoneNumber"] = oItems.Email2Address;
+						myRow["CompanyMainTelephoneNumber"] = oItems.CompanyMainTelephoneNumber;
 						myRow["ComputerNetworkName"] = oItems.ComputerNetWorkName;
 						myRow["CustomerID"] = oItems.CustomerID;
 						myRow["Department"] = oItems.Department;
@@ -241,7 +241,7 @@ namespace OfficeCalendarDataLibrary
 							contactRow["Children"] = oItems.Children;
 							contactRow["Companies"] = oItems.Companies;
 							contactRow["CompanyName"] = oItems.CompanyName;
-							contactRow["CompanyMainTelephoneNumber"] = oItems.Email2Address;
+							contactRow["CompanyMainTelephoneNumber"] = oItems.CompanyMainTelephoneNumber;
 							contactRow["ComputerNetworkName"] = oItems.ComputerNetWorkName;
 							contactRow["CustomerID"] = oItems.CustomerID;
 							contactRow["Department"] = oItems.Department;

@@ -5,10 +5,7 @@
  */
 namespace OfficeCalendarDataLibrary
 {
-	/// <summary>
-	/// Unlike the other records here, it has no [Serializable] attribute, so BinaryFormatter will
-	/// not serialize it.
-	/// </summary>
+	[System.Serializable]
 	public class ClsRights
 	{
 		private bool canReadContacts=false;
