@@ -6,16 +6,33 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Gives a test a new database made from the server's offcal.sql, and points /ConfigServer.xml at
-// it, which RemoteSingleton's constructor reads as the program does.
+// it, which RemoteSingleton's constructor reads as the program does. LogStep writes into the C:
+// folder, which under Mono is a folder of that name in the working directory.
 static class TestDatabase
 {
+	public static string File;
+
 	public static RemoteSingleton Create()
 	{
+		Directory.CreateDirectory("C:");
 		string folder = Path.Combine(Path.GetTempPath(), "offcal" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
-		File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "database", "offcal.sql"), Path.Combine(folder, "offcal.sql"));
-		File.WriteAllText("/ConfigServer.xml", "<?xml version=\"1.0\"?><ConnectionString>Provider=Microsoft.Jet.OLEDB.4.0;Data Source="
-			+ folder.Replace('/', '\\') + "\\offcal.mdb</ConnectionString>");
+		System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "database", "offcal.sql"), Path.Combine(folder, "offcal.sql"));
+		File = Path.Combine(folder, "offcal.mdb");
+		System.IO.File.WriteAllText("/ConfigServer.xml", "<?xml version=\"1.0\"?><ConnectionString>Provider=Microsoft.Jet.OLEDB.4.0;Data Source="
+			+ File.Replace('/', '\\') + "</ConnectionString>");
 		return new RemoteSingleton();
+	}
+
+	// Two users who grant each other every right, as the console adds them; the first is an admin.
+	public static RemoteSingleton CreateWithTwoUsers()
+	{
+		RemoteSingleton server = Create();
+		server.RegisterDemo(Environment.MachineName.ToLower());
+		server.RegisterUser("anna", "Anna", "Adams", "secret");
+		server.SetDefaultRights(server.GetDBUserID("anna"), true, true, true, true, true, true, true);
+		server.RegisterUser("ben", "Ben", "Brown", "pass");
+		server.SetDefaultRights(server.GetDBUserID("ben"), true, true, true, true, true, true, false);
+		return server;
 	}
 }
