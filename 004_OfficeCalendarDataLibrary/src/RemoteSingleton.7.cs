@@ -263,14 +263,15 @@ namespace OfficeCalendarDataLibrary
 				// C uses row 1.
 				Int32 drHookCount=0;
 				string sSQL="Select * from Tbl_Appointment where UserID = "+AppUserID+"";
-				// This assignment replaces the earlier string. The explicit column list, which has
-				// no WHERE clause, is also what the command builder derives its INSERT and UPDATE
-				// statements from.
+				// This assignment replaces the earlier string. The explicit column list, limited to
+				// the user's own rows like the earlier string, is also what the command builder
+				// derives its INSERT and UPDATE statements from.
 				sSQL="SELECT Tbl_Appointment.AppointmentID, Tbl_Appointment.UserID, Tbl_Appointment.EntryID, Tbl_Appointment.Subject, Tbl_Appointment.Location, Tbl_Appointment.StartDate, Tbl_Appointment.EndDate, Tbl_Appointment.AllDayEvent, Tbl_Appointment.BillingInformation, Tbl_Appointment.Body, Tbl_Appointment.BusyStatus, Tbl_Appointment.Contacts, Tbl_Appointment.Categories, Tbl_Appointment.ConferenceServerAllowExternal, Tbl_Appointment.ConferenceServerPassword, Tbl_Appointment.Duration, Tbl_Appointment.EventAddress, Tbl_Appointment.Importance, Tbl_Appointment.IsOnlineMeeting, Tbl_Appointment.IsRecurring, ";
-				sSQL+="Tbl_Appointment.Label, Tbl_Appointment.MeetingStatus, Tbl_Appointment.NetMeetingAutoStart, Tbl_Appointment.NetMeetingDocPathName, Tbl_Appointment.NetMeetingOrganizerAlias, Tbl_Appointment.NetMeetingServer, Tbl_Appointment.NetMeetingType, Tbl_Appointment.NetShowURL, Tbl_Appointment.Mileage, Tbl_Appointment.Sensitivity, Tbl_Appointment.OptionalAttendees, Tbl_Appointment.ReminderMinutesBeforeStart, Tbl_Appointment.ReminderOverrideDefault, Tbl_Appointment.ReminderPlaySound, Tbl_Appointment.ReminderSet, Tbl_Appointment.ReminderSoundFile, Tbl_Appointment.ReplyTime, Tbl_Appointment.RequiredAttendees, Tbl_Appointment.LastModifiedGMT, Tbl_Appointment.RecordAddedGMT, Tbl_Appointment.RecordDeletedGMT FROM Tbl_Appointment";
+				sSQL+="Tbl_Appointment.Label, Tbl_Appointment.MeetingStatus, Tbl_Appointment.NetMeetingAutoStart, Tbl_Appointment.NetMeetingDocPathName, Tbl_Appointment.NetMeetingOrganizerAlias, Tbl_Appointment.NetMeetingServer, Tbl_Appointment.NetMeetingType, Tbl_Appointment.NetShowURL, Tbl_Appointment.Mileage, Tbl_Appointment.Sensitivity, Tbl_Appointment.OptionalAttendees, Tbl_Appointment.ReminderMinutesBeforeStart, Tbl_Appointment.ReminderOverrideDefault, Tbl_Appointment.ReminderPlaySound, Tbl_Appointment.ReminderSet, Tbl_Appointment.ReminderSoundFile, Tbl_Appointment.ReplyTime, Tbl_Appointment.RequiredAttendees, Tbl_Appointment.LastModifiedGMT, Tbl_Appointment.RecordAddedGMT, Tbl_Appointment.RecordDeletedGMT FROM Tbl_Appointment where Tbl_Appointment.UserID = ?";
 
 				myConn.Open();
 				OleDbDataAdapter myCommand = new OleDbDataAdapter(sSQL, myConn);
+				myCommand.SelectCommand.Parameters.AddWithValue("@UserID", AppUserID);
 				// The builder generates the insert and update commands that myCommand.Update uses.
 				// That requires the select to return the table's key column, which AppointmentID
 				// supplies here.
