@@ -1194,7 +1194,7 @@ namespace OfficeCalendarServer
 			int	 portNo = 0;
 			portNo = ConfigurePortString();
 			machinename = System.Environment.MachineName;	
-			ChannelServices.RegisterChannel(new TcpChannel(ConfigurePortString()));
+			ChannelServices.RegisterChannel(channel = new TcpChannel(ConfigurePortString()));
 			RemoteServer obj = new RemoteServer();
 			Server = (RemoteSingleton)Activator.GetObject(typeof(OfficeCalendarDataLibrary.RemoteSingleton),"tcp://"+machinename+":"+portNo+"/OfficeCalendarServer");						
 		}
@@ -1529,7 +1529,7 @@ namespace OfficeCalendarServer
 					return;
 				}
                 long UserId = 0;
-				bool authflag = Server.AuthenticateUser(this.TxtLogin.Text.Trim(),this.TxtUserPassword.Text.Trim(),ref UserId);
+				bool authflag = Server.AuthenticateUser(this.TxtLogin.Text.Trim(),this.TxtUserPassword.Text.Trim(),out UserId);
 				if(authflag)
 				{
 					if(Server.ServerAuthenticateUser(this.TxtLogin.Text.Trim(),this.TxtUserPassword.Text.Trim()))
@@ -1685,6 +1685,7 @@ namespace OfficeCalendarServer
 		{
 			//Remove the tray icon as well
             ServerSystemTray.WSNotifyIcon.Visible = false;
+			winclosing = true;
 			Application.Exit();
 		}
 
@@ -1726,6 +1727,10 @@ namespace OfficeCalendarServer
 
 			this.SetupStartPanel();
 			UpdateLicenseDisplay();
+			if (pnlKeycodeError.Visible)
+			{
+				ExecuteStopProcess();
+			}
 		}
 	}
 }
