@@ -33,7 +33,7 @@ namespace OfficeCalendarServer
         private System.Windows.Forms.Panel panel2;
 		public static RemoteSingleton Server;
 
-		TcpChannel channel = new TcpChannel(ConfigurePortString());
+		TcpChannel channel;
 
 		private bool winclosing = false;
         private System.Windows.Forms.Button BtnSetPortNo;
@@ -1162,7 +1162,7 @@ namespace OfficeCalendarServer
 				int	 portNo = 0;
 				portNo = ConfigurePortString();
 				machinename = System.Environment.MachineName;				
-				ChannelServices.RegisterChannel(channel);
+				ChannelServices.RegisterChannel(channel = new TcpChannel(portNo));
 				RemoteServer obj = new RemoteServer();
 				Server = (RemoteSingleton)Activator.GetObject(typeof(OfficeCalendarDataLibrary.RemoteSingleton),"tcp://"+machinename+":"+portNo+"/OfficeCalendarServer");
 				FillListView();
