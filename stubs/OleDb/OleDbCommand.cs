@@ -132,11 +132,22 @@ namespace System.Data.OleDb
 			if (value == null)
 				return DBNull.Value;
 			DateTime date;
-			if (value is string && DateTime.TryParseExact((string)value, new string[] { "G", "g", "d" }, CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
+			if (value is string && IsJetDate((string)value, out date))
 				value = date;
 			if (value is DateTime)
-				return ((DateTime)value).ToString(SortableDate, CultureInfo.InvariantCulture);
+				return Sortable((DateTime)value);
 			return value;
+		}
+
+		// Text in the culture's general date form, which Jet reads as a date.
+		private static bool IsJetDate(string text, out DateTime date)
+		{
+			return DateTime.TryParseExact(text, new string[] { "G", "g", "d" }, CultureInfo.CurrentCulture, DateTimeStyles.None, out date);
+		}
+
+		private static string Sortable(DateTime date)
+		{
+			return date.ToString(SortableDate, CultureInfo.InvariantCulture);
 		}
 
 		// Rewrites the parts of Jet's SQL that SQLite reads differently; text in quotes stays, but
@@ -155,8 +166,8 @@ namespace System.Data.OleDb
 						end += sql[end] == '\'' ? 2 : 1;
 					string text = sql.Substring(at + 1, Math.Min(end, sql.Length) - at - 1);
 					DateTime date;
-					if (DateTime.TryParseExact(text, new string[] { "G", "g", "d" }, CultureInfo.CurrentCulture, DateTimeStyles.None, out date))
-						text = date.ToString(SortableDate, CultureInfo.InvariantCulture);
+					if (IsJetDate(text, out date))
+						text = Sortable(date);
 					result.Append('\'').Append(text).Append('\'');
 					at = end + 1;
 				}
@@ -164,7 +175,7 @@ namespace System.Data.OleDb
 				{
 					int end = sql.IndexOf('#', at + 1);
 					DateTime date = DateTime.Parse(sql.Substring(at + 1, end - at - 1), CultureInfo.CurrentCulture);
-					result.Append('\'').Append(date.ToString(SortableDate, CultureInfo.InvariantCulture)).Append('\'');
+					result.Append('\'').Append(Sortable(date)).Append('\'');
 					at = end + 1;
 				}
 				else

@@ -37,6 +37,8 @@ namespace System.Data.OleDb
 	public class OleDbCommandBuilder : DbCommandBuilder
 	{
 		private OleDbDataAdapter adapter;
+		private string table;
+		private string key;
 
 		public OleDbCommandBuilder(OleDbDataAdapter adapter)
 		{
@@ -45,40 +47,47 @@ namespace System.Data.OleDb
 		}
 
 		// Derives the INSERT, UPDATE or DELETE for one row from the adapter's SELECT: its table, the
-		// row's columns, and the table's key.
+		// row's columns, and the table's key, which are looked up once for the adapter's rows.
 		private void BuildRowCommand(object sender, RowUpdatingEventArgs e)
 		{
 			if (e.Command != null)
 				return;
-			string table = System.Text.RegularExpressions.Regex.Match(adapter.SelectCommand.CommandText, @"\bfrom\s+(\w+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Groups[1].Value;
 			OleDbConnection connection = adapter.SelectCommand.Connection;
-			string key = null;
-			using (OleDbCommand info = new OleDbCommand("PRAGMA table_info(" + table + ")", connection))
-			using (OleDbDataReader reader = info.ExecuteReader())
+			if (table == null)
 			{
-				while (reader.Read())
+				table = System.Text.RegularExpressions.Regex.Match(adapter.SelectCommand.CommandText, @"\bfrom\s+(\w+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Groups[1].Value;
+				using (OleDbCommand info = new OleDbCommand("PRAGMA table_info(" + table + ")", connection))
+				using (OleDbDataReader reader = info.ExecuteReader())
 				{
-					if (Convert.ToInt32(reader["pk"]) > 0)
-						key = (string)reader["name"];
+					while (reader.Read())
+					{
+						if (Convert.ToInt32(reader["pk"]) > 0)
+							key = (string)reader["name"];
+					}
 				}
 			}
 
 			OleDbCommand command = new OleDbCommand(null, connection);
 			System.Text.StringBuilder columns = new System.Text.StringBuilder();
+			System.Text.StringBuilder markers = new System.Text.StringBuilder();
 			DataRow row = e.Row;
 			foreach (DataColumn column in row.Table.Columns)
 			{
 				if (column.ColumnName.Equals(key, StringComparison.OrdinalIgnoreCase) || e.StatementType == StatementType.Delete)
 					continue;
 				if (columns.Length > 0)
+				{
 					columns.Append(", ");
+					markers.Append(", ");
+				}
 				columns.Append(column.ColumnName).Append(e.StatementType == StatementType.Update ? " = ?" : "");
+				markers.Append("?");
 				command.Parameters.AddWithValue("?", row[column]);
 			}
 
 			if (e.StatementType == StatementType.Insert)
 			{
-				command.CommandText = "INSERT INTO " + table + " (" + columns + ") VALUES (" + String.Join(", ", new string[command.Parameters.Count]).Replace(",", "?,") + "?)";
+				command.CommandText = "INSERT INTO " + table + " (" + columns + ") VALUES (" + markers + ")";
 			}
 			else
 			{
