@@ -1,5 +1,4 @@
 using System;
-using Mono.Data.Sqlite;
 using OfficeCalendarDataLibrary;
 using Xunit;
 
@@ -47,10 +46,6 @@ public class LicensingTests
 
 	private static string StoredCode()
 	{
-		using (SqliteConnection cnn = new SqliteConnection("Data Source=" + TestDatabase.File))
-		{
-			cnn.Open();
-			return (string)new SqliteCommand("Select LicenseCode from Tbl_License", cnn).ExecuteScalar();
-		}
+		return (string)TestDatabase.Sql(TestDatabase.File, "Select LicenseCode from Tbl_License");
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Linq;
-using Mono.Data.Sqlite;
 using OfficeCalendarDataLibrary;
 using Xunit;
 
@@ -58,11 +57,7 @@ public class NoteTests
 		Assert.Equal("B1 200 160 40 30 2026-03-01 08:00", seen[1].EntryID + " " + seen[1].Width + " " + seen[1].Height + " " + seen[1].Left + " " + seen[1].Top + " " + seen[1].CreationTime.ToString("yyyy-MM-dd HH:mm"));
 
 		// No call deletes a note; one marked deleted, as in an older database, leaves the lists of live notes.
-		using (SqliteConnection cnn = new SqliteConnection("Data Source=" + TestDatabase.File))
-		{
-			cnn.Open();
-			new SqliteCommand("Update Tbl_Notes Set RecordDeletedGMT = LastModifiedGMT where EntryID = 'N1'", cnn).ExecuteNonQuery();
-		}
+		TestDatabase.Sql(TestDatabase.File, "Update Tbl_Notes Set RecordDeletedGMT = LastModifiedGMT where EntryID = 'N1'");
 		Assert.Equal(new[] { "Call Max at 3" }, Bodies(server.GetDBDeletedNoteItems(anna)));
 		Assert.Equal(new[] { "Buy milk" }, Bodies(server.GetExistDBNoteItems(ben)));
 

@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Remoting.Channels;
 using System.Windows.Forms;
 using System.Xml;
-using Mono.Data.Sqlite;
 using OfficeCalendarDataLibrary;
 using OfficeCalendarServer;
 using Xunit;
@@ -69,7 +68,7 @@ public class ServerTests : IDisposable
 
 		// Started again over the users added since, with an empty ConfigServer.xml
 		Stop();
-		AddUsers();
+		TestDatabase.AddTwoUsers(db);
 		File.WriteAllText("/ConfigServer.xml", "<?xml version=\"1.0\"?><ConnectionString></ConnectionString>");
 		Start();
 		Assert.Equal(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Application.StartupPath + @"\database\offcal.mdb", Setting("/ConfigServer.xml"));
@@ -84,7 +83,7 @@ public class ServerTests : IDisposable
 		string code = StoredCode();
 		Stop();
 		// The stored demo code with another licence type
-		Sql("Update Tbl_License set LicenseCode = '" + code.Substring(0, 7) + "X" + code.Substring(8) + "'");
+		TestDatabase.Sql(Db, "Update Tbl_License set LicenseCode = '" + code.Substring(0, 7) + "X" + code.Substring(8) + "'");
 		Start();
 		Panel panel = Find<Panel>("pnlKeycodeError");
 		Assert.True(panel.Visible);
@@ -104,7 +103,7 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void S2_LoginPanelLetsOnlyAnAdminIn()
 	{
-		AddUsers();
+		TestDatabase.AddTwoUsers(db);
 		Start();
 		Assert.True(console.pnluserlogin.Visible);
 		Login("", "");
@@ -141,7 +140,7 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void S4_EditsTheSelectedUser()
 	{
-		AddUsers();
+		TestDatabase.AddTwoUsers(db);
 		Start();
 		Login("anna", "secret");
 		Select(1);
@@ -165,7 +164,7 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void S5_DeletesTheSelectedUserOnConfirm()
 	{
-		AddUsers();
+		TestDatabase.AddTwoUsers(db);
 		Start();
 		Login("anna", "secret");
 		Select(1);
@@ -179,7 +178,7 @@ public class ServerTests : IDisposable
 	[Fact]
 	public void S6_TickingARightInTheGridSavesIt()
 	{
-		AddUsers();
+		TestDatabase.AddTwoUsers(db);
 		Start();
 		Login("anna", "secret");
 		DataGrid grid = Find<DataGrid>("GrdUser");
@@ -292,17 +291,6 @@ public class ServerTests : IDisposable
 	private static string ConnString
 	{
 		get { return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Db.Replace('/', '\\'); }
-	}
-
-	// Two users who grant each other every right, on a demo licence; Anna is an admin
-	private void AddUsers()
-	{
-		if (!db.IsRegistered())
-			db.RegisterDemo(Environment.MachineName);
-		db.RegisterUser("anna", "Anna", "Adams", "secret");
-		db.SetDefaultRights(db.GetDBUserID("anna"), true, true, true, true, true, true, true);
-		db.RegisterUser("ben", "Ben", "Brown", "pass");
-		db.SetDefaultRights(db.GetDBUserID("ben"), true, true, true, true, true, true, false);
 	}
 
 	private void Start()
@@ -434,15 +422,6 @@ public class ServerTests : IDisposable
 
 	private static string StoredCode()
 	{
-		return Sql("Select LicenseCode from Tbl_License") as string;
-	}
-
-	private static object Sql(string sql)
-	{
-		using (SqliteConnection cnn = new SqliteConnection("Data Source=" + Db))
-		{
-			cnn.Open();
-			return new SqliteCommand(sql, cnn).ExecuteScalar();
-		}
+		return TestDatabase.Sql(Db, "Select LicenseCode from Tbl_License") as string;
 	}
 }

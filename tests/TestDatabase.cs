@@ -24,15 +24,32 @@ static class TestDatabase
 		return new RemoteSingleton();
 	}
 
-	// Two users who grant each other every right, as the console adds them; the first is an admin.
 	public static RemoteSingleton CreateWithTwoUsers()
 	{
 		RemoteSingleton server = Create();
-		server.RegisterDemo(Environment.MachineName.ToLower());
+		AddTwoUsers(server);
+		return server;
+	}
+
+	// Two users who grant each other every right, as the console adds them, on the demo licence
+	// unless one is registered; the first is an admin.
+	public static void AddTwoUsers(RemoteSingleton server)
+	{
+		if (!server.IsRegistered())
+			server.RegisterDemo(Environment.MachineName.ToLower());
 		server.RegisterUser("anna", "Anna", "Adams", "secret");
 		server.SetDefaultRights(server.GetDBUserID("anna"), true, true, true, true, true, true, true);
 		server.RegisterUser("ben", "Ben", "Brown", "pass");
 		server.SetDefaultRights(server.GetDBUserID("ben"), true, true, true, true, true, true, false);
-		return server;
+	}
+
+	// Runs SQL on a database file directly, for what no call of the program reads or writes.
+	public static object Sql(string file, string sql)
+	{
+		using (Mono.Data.Sqlite.SqliteConnection cnn = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + file))
+		{
+			cnn.Open();
+			return new Mono.Data.Sqlite.SqliteCommand(sql, cnn).ExecuteScalar();
+		}
 	}
 }
