@@ -57,9 +57,10 @@ public class CalendarTests
 		// A sync pass sends the whole calendar; changes after the last sync overwrite the stored ones.
 		ArrayList bens = new ArrayList { Appointment(ben, "B1", "Planning", DateTime.Now), Appointment(ben, "B2", "Review", DateTime.Now) };
 		server.SetDBAppointmentItems(ben, ref bens);
-		bens = new ArrayList { Appointment(ben, "B1", "Planning 2", DateTime.Now) };
+		// An edit lands on the item's own row, not on the first one.
+		bens = new ArrayList { Appointment(ben, "B2", "Review 2", DateTime.Now) };
 		server.SetDBAppointmentItems(ben, ref bens);
-		bens = new ArrayList { Appointment(ben, "B2", "Review 2", DateTime.Now), Appointment(ben, "B1", "Planning 3", DateTime.Now.AddHours(-2)), Appointment(ben, "B3", "Retro", DateTime.Now) };
+		bens = new ArrayList { Appointment(ben, "B1", "Planning 2", DateTime.Now), Appointment(ben, "B2", "Review 3", DateTime.Now.AddHours(-2)), Appointment(ben, "B3", "Retro", DateTime.Now) };
 		server.SetAllDBAppItems(ref bens, "ben");
 		Assert.Equal(new[] { "Planning 2", "Retro", "Review 2" }, Subjects(server.GetExistDBAppointmentItems(anna, false)));
 		Assert.Equal(new[] { "Kick-off 2" }, Subjects(server.GetExistDBAppointmentItems(anna, true)));

@@ -65,11 +65,12 @@ public class RecurrenceTests
 		Assert.False(server.CheckExistAppRecItem(ids[1]));
 		rules = new ArrayList { AppRule(ids[0], anna, 2), AppRule(ids[1], anna, 3) };
 		server.SetAllDBAppointmentRecurItems(ref rules);
-		rules = new ArrayList { AppRule(ids[0], anna, 4), AppRule(ids[1], anna, 5) };
+		// An update lands on the pattern of its own appointment.
+		rules = new ArrayList { AppRule(ids[1], anna, 5) };
 		server.SetDBAppointmentRecurItems(ref rules, anna);
 		ClsAppReoccurence stored = (ClsAppReoccurence)server.GetDBAppRecurrenceItem(ids[1]).Cast<object>().Single();
 		Assert.Equal("5 2 10 2026-06-29 60", stored.Interval + " " + stored.DayOfWeek + " " + stored.Occurrences + " " + stored.EndDate.ToString("yyyy-MM-dd") + " " + stored.Duration);
-		Assert.Equal(4, ((ClsAppReoccurence)server.GetDBAppRecurrenceItem(ids[0])[0]).Interval);
+		Assert.Equal(2, ((ClsAppReoccurence)server.GetDBAppRecurrenceItem(ids[0])[0]).Interval);
 
 		// Task patterns go the same way, keyed on the task.
 		foreach (string entryId in new[] { "T1", "T2" })
@@ -86,10 +87,10 @@ public class RecurrenceTests
 		Assert.False(server.CheckExistTaskRecItem(taskIds[1]));
 		taskRules = new ArrayList { TaskRule(taskIds[0], anna, 2), TaskRule(taskIds[1], anna, 3) };
 		server.SetAllDBTaskRecurItems(ref taskRules);
-		taskRules = new ArrayList { TaskRule(taskIds[0], anna, 1), TaskRule(taskIds[1], anna, 4) };
+		taskRules = new ArrayList { TaskRule(taskIds[1], anna, 4) };
 		server.SetDBTaskRecurItems(ref taskRules, anna);
 		ClsTaskReoccurence taskRule = (ClsTaskReoccurence)server.GetDBTaskRecurrenceItem(taskIds[1]).Cast<object>().Single();
 		Assert.Equal("4 15 True True 2026-03-15", taskRule.Interval + " " + taskRule.DayOfMonth + " " + taskRule.NoEndDate + " " + taskRule.RegenerateNewTask + " " + taskRule.StartDate.ToString("yyyy-MM-dd"));
-		Assert.False(((ClsTaskReoccurence)server.GetDBTaskRecurrenceItem(taskIds[0])[0]).RegenerateNewTask);
+		Assert.Equal(2, ((ClsTaskReoccurence)server.GetDBTaskRecurrenceItem(taskIds[0])[0]).Interval);
 	}
 }

@@ -36,7 +36,7 @@ public class ServerTests : IDisposable
 		foreach (string file in new[] { Db, Db + "-wal", Db + "-shm", Db + "-journal" })
 			File.Delete(file);
 		File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "database", "offcal.sql"), Path.ChangeExtension(Db, ".sql"), true);
-		File.WriteAllText("/ConfigServer.xml", "<?xml version=\"1.0\"?><ConnectionString>" + ConnString + "</ConnectionString>");
+		TestDatabase.WriteConfigServer(ConnString);
 		File.WriteAllText("/PortConfig.xml", "<?xml version=\"1.0\"?><Port>18031</Port>");
 		db = new RemoteSingleton();
 		timer.Tick += Answer;
@@ -98,6 +98,18 @@ public class ServerTests : IDisposable
 		Assert.Equal(code, StoredCode());
 		Assert.Empty(FrmServerComponent.Server.GetAllUserList());
 		Assert.Equal(new[] { "The keycode entered is correct. The OfficeCalendar demo expiration date has been updated." }, messages);
+	}
+
+	[Fact]
+	public void S1_KeycodePanelShowsTheStoredCodeThatFailsTheCheck()
+	{
+		Start();
+		string shortened = StoredCode().Substring(0, 14);
+		Stop();
+		TestDatabase.Sql(Db, "Update Tbl_License set LicenseCode = '" + shortened + "'");
+		Start();
+		Assert.True(Find<Panel>("pnlKeycodeError").Visible);
+		Assert.Equal(shortened, Find<TextBox>("txtCodeErrorCurrentCode").Text);
 	}
 
 	[Fact]

@@ -7,10 +7,23 @@ using Xunit;
 
 // Gives a test a new database made from the server's offcal.sql, and points /ConfigServer.xml at
 // it, which RemoteSingleton's constructor reads as the program does. LogStep writes into the C:
-// folder, which under Mono is a folder of that name in the working directory.
+// folder, which under Mono is a folder of that name in the working directory. /ConfigServer.xml is
+// put back as it was when the tests' application domain unloads.
 static class TestDatabase
 {
 	public static string File;
+
+	static TestDatabase()
+	{
+		string configServer = System.IO.File.Exists("/ConfigServer.xml") ? System.IO.File.ReadAllText("/ConfigServer.xml") : null;
+		AppDomain.CurrentDomain.DomainUnload += delegate
+		{
+			if (configServer == null)
+				System.IO.File.Delete("/ConfigServer.xml");
+			else
+				System.IO.File.WriteAllText("/ConfigServer.xml", configServer);
+		};
+	}
 
 	public static RemoteSingleton Create()
 	{
@@ -19,9 +32,13 @@ static class TestDatabase
 		Directory.CreateDirectory(folder);
 		System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "database", "offcal.sql"), Path.Combine(folder, "offcal.sql"));
 		File = Path.Combine(folder, "offcal.mdb");
-		System.IO.File.WriteAllText("/ConfigServer.xml", "<?xml version=\"1.0\"?><ConnectionString>Provider=Microsoft.Jet.OLEDB.4.0;Data Source="
-			+ File.Replace('/', '\\') + "</ConnectionString>");
+		WriteConfigServer("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + File.Replace('/', '\\'));
 		return new RemoteSingleton();
+	}
+
+	public static void WriteConfigServer(string connString)
+	{
+		System.IO.File.WriteAllText("/ConfigServer.xml", "<?xml version=\"1.0\"?><ConnectionString>" + connString + "</ConnectionString>");
 	}
 
 	public static RemoteSingleton CreateWithTwoUsers()

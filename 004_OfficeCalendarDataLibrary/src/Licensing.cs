@@ -45,7 +45,19 @@ namespace OfficeCalendarDataLibrary
 		/// Lets a serialization formatter rebuild the exception from stored data; each subclass
 		/// chains its own protected constructor to this one.
 		/// </summary>
-		protected LicensingException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) {} 
+		protected LicensingException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+		{
+			licenseCode = info.GetString("LicenseCode");
+		} 
+
+		/// <summary>
+		/// Stores the code with the exception, so that it crosses the remoting channel.
+		/// </summary>
+		public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+			info.AddValue("LicenseCode", licenseCode);
+		}
 	}
 
 	/// <summary>

@@ -257,11 +257,6 @@ namespace OfficeCalendarDataLibrary
 			OleDbConnection myConn = new OleDbConnection(connString);
 			try
 			{
-				// Position of the next row to reuse for an item that already exists; it advances
-				// once per existing item, whether or not that item is updated. Example: for the
-				// list [existing A, new B, existing C], A uses row 0, B is appended at the end and
-				// C uses row 1.
-				Int32 drHookCount=0;
 				string sSQL="Select * from Tbl_Appointment where UserID = "+AppUserID+"";
 				// This assignment replaces the earlier string. The explicit column list, limited to
 				// the user's own rows like the earlier string, is also what the command builder
@@ -418,16 +413,14 @@ namespace OfficeCalendarDataLibrary
 						//item exists, update the items which were modified after sync date
 						//now get the last sync date
 						CurSyncDate=getSyncDate(GetDBUserName(AppUserID));
-						// The row is taken by position, not by EntryID, so the update lands on the
-						// row at index drHookCount of the loaded table.
-						drowing=dsAppointment.Tables["Table"].Rows[drHookCount];
+						// The row to update is the loaded row with the item's EntryID.
+						drowing=dsAppointment.Tables["Table"].Select("EntryID = '"+objClsApp.EntryID+"'")[0];
 						//convert outuook time to gmt
 						if(objClsApp.LastModificationTime.ToUniversalTime().CompareTo(CurSyncDate)<=0)
 						{
-							// Unchanged since the last sync, but the position still advances.
-							// Example: with a sync date of 10:00 UTC, an item modified at 09:30
-							// local time in UTC+1 is 08:30 UTC, so it is skipped here.
-							drHookCount++;
+							// Unchanged since the last sync. Example: with a sync date of 10:00
+							// UTC, an item modified at 09:30 local time in UTC+1 is 08:30 UTC, so
+							// it is skipped here.
 							continue;
 						}
 						else
@@ -525,9 +518,6 @@ namespace OfficeCalendarDataLibrary
 							// command.
 							myCommand.Update(dsAppointment,"Table");
 							drowing=null;		
-							// Advances only after a successful update. An exception jumps to the
-							// catch block and ends the whole loop.
-							drHookCount++;
 						}
 					}
 				} // end for all
@@ -562,9 +552,6 @@ namespace OfficeCalendarDataLibrary
 			OleDbConnection myConn = new OleDbConnection(connString);
 			try
 			{
-				// Row position reused for rules that already exist; it advances once per existing
-				// rule, and new rules are appended at the end of the table.
-				Int32 drHookCount=0;
 				// Single positional parameter; the command builder also derives the insert and
 				// update commands from this query.
 				string sSQL="Select * from Tbl_Appointment_Reoccurrence where UserID = ?";
@@ -611,9 +598,8 @@ namespace OfficeCalendarDataLibrary
 					}
 					else
 					{
-						// Picks the row by position in the loaded table rather than by
-						// AppointmentID.
-						drowing=dsAppointment.Tables["Table"].Rows[drHookCount];
+						// Picks the loaded row with the rule's AppointmentID.
+						drowing=dsAppointment.Tables["Table"].Select("AppointmentID = "+objClsRRules.AppointmentID)[0];
 						
 						// AppointmentID and UserID of the existing row are kept; all schedule
 						// fields are replaced.
@@ -633,7 +619,6 @@ namespace OfficeCalendarDataLibrary
 						// Written back at once through the builder's UPDATE.
 						myCommand.Update(dsAppointment,"Table");
 						drowing=null;		
-						drHookCount++;
 					}
 				}
 				myCommand.Dispose();

@@ -516,7 +516,6 @@ namespace OfficeCalendarDataLibrary
 			try
 			{
 				myConnection.Open();
-				int iRow = 0;
 				// All of this user's recurrence rows are loaded once; both new rows and updated
 				// rows are written through this single DataSet and adapter.
 				string sSQL = "Select * from Tbl_Task_Reoccurrence where UserID = " + TaskUserID + "";
@@ -524,8 +523,6 @@ namespace OfficeCalendarDataLibrary
 				OleDbDataAdapter myTaskRDA = new OleDbDataAdapter (sSQL,myConnection);
 				OleDbCommandBuilder cb = new OleDbCommandBuilder (myTaskRDA);
 				DataSet myTaskDS  = new DataSet ();
-				// The loaded rows keep the order in which the provider returned them, and the
-				// update branch below relies on that order by position.
 				myTaskRDA.Fill (myTaskDS,"Table");
 				DataRow myTaskRow;
 				
@@ -534,8 +531,6 @@ namespace OfficeCalendarDataLibrary
 					// Existence is decided by TaskID alone; UserID plays no part in the check.
 					if (!CheckExistTaskRecItem(oTaskRecItem.TaskID))
 					{
-						// New rows are appended after the loaded rows, so they never take a
-						// position that iRow counts through.
 						myTaskRow = myTaskDS.Tables["Table"].NewRow();
 						myTaskRow["TaskID"] = oTaskRecItem.TaskID;
 						myTaskRow["ReocurrenceType"] = oTaskRecItem.ReocurrenceType;
@@ -562,11 +557,8 @@ namespace OfficeCalendarDataLibrary
 					else
 					{
 						DataRow myTaskRowRec;
-						// Existing items are matched to loaded rows by position: the n-th item
-						// found to exist is written into row n-1. The list and the query result
-						// must therefore list existing tasks in the same order, and having more
-						// existing items than loaded rows throws IndexOutOfRangeException.
-						myTaskRowRec = myTaskDS.Tables["Table"].Rows[iRow];
+						// The loaded row with the item's TaskID is the one updated.
+						myTaskRowRec = myTaskDS.Tables["Table"].Select("TaskID = " + oTaskRecItem.TaskID)[0];
 						
 						myTaskRowRec["ReocurrenceType"] = oTaskRecItem.ReocurrenceType;
 						myTaskRowRec["Interval1"] = oTaskRecItem.Interval;
@@ -583,9 +575,6 @@ namespace OfficeCalendarDataLibrary
 						// here is the single row just edited.
 						myTaskRDA.Update (myTaskDS,"Table");
 						myTaskRowRec = null;
-						// iRow advances only on this branch, so inserted items do not shift which
-						// loaded row the next existing item uses.
-						iRow++;
 					}
 				}
 				myTaskRDA.Dispose ();
