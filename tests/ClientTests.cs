@@ -232,6 +232,46 @@ public class ClientTests : IDisposable
 		Assert.Equal(0, ben.Folder(OlDefaultFolders.olFolderCalendar).Items.Count);
 	}
 
+	/// <summary>A series as Outlook holds it: location, pattern and exceptions.</summary>
+	private static string Series(AppointmentItem item)
+	{
+		RecurrencePattern pattern = item.GetRecurrencePattern();
+		return item.Location + " " + pattern.RecurrenceType + " " + pattern.DayOfWeekMask + " " + pattern.Occurrences + " "
+			+ string.Join(",", Enumerable.Range(1, pattern.Exceptions.Count).Select(i => pattern.Exceptions.Item(i)).Select(e => e.Deleted ? "deleted" : e.AppointmentItem.Subject));
+	}
+
+	[Fact]
+	public void C3_C4_C5_AColleaguesSeriesKeepsItsPatternAndExceptionsBothWays()
+	{
+		Client anna = new Client(remote, "anna", "secret");
+		AppointmentItem standup = (AppointmentItem)Add(anna.Folder(OlDefaultFolders.olFolderCalendar), OlItemType.olAppointmentItem, "Standup");
+		RecurrencePattern pattern = standup.GetRecurrencePattern();
+		pattern.RecurrenceType = OlRecurrenceType.olRecursWeekly;
+		pattern.Interval = 1;
+		pattern.DayOfWeekMask = OlDaysOfWeek.olMonday;
+		pattern.PatternStartDate = standup.Start.Date;
+		pattern.Occurrences = 10;
+		pattern.PatternEndDate = standup.Start.Date.AddDays(63);
+		standup.Save();
+		AppointmentItem moved = pattern.GetOccurrence(standup.Start.AddDays(7));
+		moved.Subject = "Standup, moved";
+		moved.Save();
+		pattern.GetOccurrence(standup.Start.AddDays(14)).Delete();
+		anna.Pass();
+		Client ben = new Client(remote, "ben", "pass");
+		ben.Pass();
+		AppointmentItem copy = (AppointmentItem)ben.Folder(OlDefaultFolders.olFolderCalendar, "Adams,Anna").Items.Item(1);
+		Assert.Equal(" olRecursWeekly olMonday 10 Standup, moved,deleted", Series(copy));
+		Assert.Equal(Series(copy), Series((AppointmentItem)ben.Folder(OlDefaultFolders.olFolderCalendar, "Group Calendar").Items.Find("[Subject] = '[Adams,Anna] Standup'")));
+
+		copy.Location = "Room 2";
+		copy.Save();
+		ben.Pass();
+		Assert.Equal(2, server.GetDBAppointmentItems((long)server.GetDBUserID("anna")).Tables["Exceptions"].Rows.Count);
+		anna.Pass();
+		Assert.Equal("Room 2 olRecursWeekly olMonday 10 Standup, moved,deleted", Series((AppointmentItem)anna.Folder(OlDefaultFolders.olFolderCalendar).Items.Item(1)));
+	}
+
 	[Fact]
 	public void C5_GroupCalendarHoldsOwnAndColleagueAppointments()
 	{

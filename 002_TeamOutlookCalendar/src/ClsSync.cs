@@ -63,8 +63,10 @@ namespace TeamOutlookCalendar
 					remote.DeleteContactItem(contact.EntryID);
 				}
 			}
+			DataSet calendar = remote.GetDBAppointmentItems(userID);
 			foreach (ClsAppointment appointment in remote.GetDBModifiedAppointmentItems((int)userID))
 			{
+				AddRecurrence(appointment, calendar);
 				if (olConnector.oNameSpace.GetItemFromID(appointment.EntryID, olConnector.calendarFolder.StoreID) != null)
 				{
 					olConnector.UpdateOwnerAppointment(appointment);
@@ -263,9 +265,11 @@ namespace TeamOutlookCalendar
 				}
 			}
 			Hashtable onServer = new Hashtable();
+			DataSet calendar = remote.GetDBAppointmentItems(user.UserID);
 			foreach (ClsAppointment appointment in remote.GetExistDBAppointmentItems((int)userID, false))
 			{
 				if (appointment.UserID != user.UserID) continue;
+				AddRecurrence(appointment, calendar);
 				onServer[appointment.EntryID] = true;
 				string localID = LocalID(map, appointment.EntryID);
 				if (localID != null)
@@ -354,6 +358,59 @@ namespace TeamOutlookCalendar
 				olConnector.DeleteTaskItem(gone);
 				map.Remove(localID);
 			}
+		}
+
+		/// <summary>Joins the pattern and the exceptions that the server holds for an appointment, from
+		/// GetDBAppointmentItems' "Table" and "Exceptions", to one read without them.</summary>
+		private static void AddRecurrence(ClsAppointment appointment, DataSet calendar)
+		{
+			foreach (DataRow row in calendar.Tables["Table"].Rows)
+			{
+				if (Convert.ToString(row["EntryID"]) == appointment.EntryID) RecurrenceFromRow(appointment, row);
+			}
+			foreach (DataRow row in calendar.Tables["Exceptions"].Rows)
+			{
+				if (Convert.ToString(row["BaseEntryID"]) != appointment.EntryID) continue;
+				ClsAppointment exception = new ClsAppointment();
+				exception.AllDayEvent = Convert.ToBoolean(row["AllDayEvent"]);
+				exception.BillingInformation = Convert.ToString(row["BillingInformation"]);
+				exception.Body = Convert.ToString(row["Body"]);
+				exception.BusyStatus = Convert.ToInt32(row["BusyStatus"]);
+				exception.Duration = Convert.ToInt32(row["Duration"]);
+				exception.Importance = Convert.ToInt32(row["Importance"]);
+				exception.Location = Convert.ToString(row["Location"]);
+				exception.MeetingStatus = Convert.ToInt32(row["MeetingStatus"]);
+				exception.Mileage = Convert.ToString(row["Mileage"]);
+				exception.OptionalAttendees = Convert.ToString(row["OptionalAttendees"]);
+				exception.ReminderMinutesBeforeStart = Convert.ToInt32(row["ReminderMinutesBeforeStart"]);
+				exception.ReminderOverrideDefault = Convert.ToBoolean(row["ReminderOverrideDefault"]);
+				exception.ReminderPlaySound = Convert.ToBoolean(row["ReminderPlaySound"]);
+				exception.ReminderSet = Convert.ToBoolean(row["ReminderSet"]);
+				exception.Remindersoundfile = Convert.ToString(row["ReminderSoundFile"]);
+				exception.ReplyTime = Convert.ToDateTime(row["ReplyTime"]);
+				exception.RequiredAttendees = Convert.ToString(row["RequiredAttendees"]);
+				exception.StartDate = Convert.ToDateTime(row["StartDate"]);
+				exception.Subject = Convert.ToString(row["Subject"]);
+				RecurrenceFromRow(exception, row);
+				appointment.AddException(exception);
+			}
+		}
+
+		private static void RecurrenceFromRow(ClsAppointment appointment, DataRow row)
+		{
+			appointment.RecDayOfMonth = Convert.ToInt32(row["RecDayOfMonth"]);
+			appointment.RecDayOfWeek = Convert.ToInt32(row["RecDayOfWeek"]);
+			appointment.RecDuration = Convert.ToInt64(row["RecDuration"]);
+			appointment.RecEndDate = Convert.ToDateTime(row["RecEndDate"]);
+			appointment.RecEndTime = Convert.ToDateTime(row["RecEndTime"]);
+			appointment.RecInstance = Convert.ToInt32(row["RecInstance"]);
+			appointment.RecInterval = Convert.ToInt32(row["RecInterval"]);
+			appointment.RecMonthOfYear = Convert.ToInt32(row["RecMonthOfYear"]);
+			appointment.RecNoEndDate = Convert.ToBoolean(row["RecNoEndDate"]);
+			appointment.RecOccurrences = Convert.ToInt32(row["RecOccurences"]);
+			appointment.RecReocurrenceType = Convert.ToInt32(row["RecReoccurenceType"]);
+			appointment.RecStartDate = Convert.ToDateTime(row["RecStartDate"]);
+			appointment.RecStartTime = Convert.ToDateTime(row["RecStartTime"]);
 		}
 
 		private static ClsTask TaskFromRow(DataRow row)
