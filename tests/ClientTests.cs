@@ -141,8 +141,7 @@ public class ClientTests : IDisposable
 		Assert.True(remote.AuthenticateUser(settings.Username, settings.Password, out id));
 		Assert.Equal(server.GetDBUserID("anna"), id);
 
-		// The start keeps the password only when "save password" is ticked.
-		if (!settings.SavePassword) settings.Password = "";
+		// The file keeps the password only when "save password" is ticked.
 		Assert.True(settings.SaveAppSettings());
 		AppSettings loaded = new AppSettings();
 		Assert.True(loaded.LoadAppSettings());

@@ -64,6 +64,13 @@ namespace TeamOutlookCalendar
          }
       }
       /// <summary>
+      /// Read by XmlSerializer: the password goes into the file only when it is to be saved.
+      /// </summary>
+      public bool ShouldSerializePassword()
+      {
+         return savepassword;
+      }
+      /// <summary>
       /// Returns whether anything changed, not whether the write succeeded: a change followed by a
       /// failed write still returns true.
       /// </summary>

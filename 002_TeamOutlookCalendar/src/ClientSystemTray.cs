@@ -42,7 +42,6 @@ namespace TeamOutlookCalendar
 				}
 				if (new FrmLogin(settings).ShowDialog() != DialogResult.OK) return;
 			}
-			if (!settings.SavePassword) settings.Password = "";
 			Directory.CreateDirectory(Path.Combine(Path.Combine(
 				Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "OfficeCalendar"), "settings"));
 			settings.SaveAppSettings();

@@ -638,7 +638,7 @@ namespace TeamOutlookCalendar
 			// that recur regardless of start, so an old series whose pattern still produces
 			// occurrences is always included. The start bound is built as a string from the
 			// shifted date in the format given.
-			string AppointString = "[MessageClass] = 'IPM.Appointment' AND ([Start] > '" + FirstSync.AddDays(-30).ToString("MMMM d, yyyy HH:MM tt") +"' OR [IsRecurring] = True)";   
+			string AppointString = "[MessageClass] = 'IPM.Appointment' AND ([Start] > '" + FirstSync.AddDays(-30).ToString("MMMM d, yyyy hh:mm tt") +"' OR [IsRecurring] = True)";   
 			Items AppointmentItemCollection = calendarFolder.Items.Restrict(AppointString);
 			ArrayList AppointmentArray = new ArrayList(); 
 			// Uses 1-based indexing over the restricted collection, as with the other Outlook
@@ -3103,7 +3103,7 @@ namespace TeamOutlookCalendar
 			}
 			// Uses the same 30-day-or-recurring filter as GetOwnerAppointments, but without the
 			// private check, so private appointments are copied too.
-			string AppointString = "[MessageClass] = 'IPM.Appointment' AND ([Start] > '" + FirstSync.AddDays(-30).ToString("MMMM d, yyyy HH:MM tt") +"' OR [IsRecurring] = True)";   
+			string AppointString = "[MessageClass] = 'IPM.Appointment' AND ([Start] > '" + FirstSync.AddDays(-30).ToString("MMMM d, yyyy hh:mm tt") +"' OR [IsRecurring] = True)";   
 			Items AppointmentItemCollection = calendarFolder.Items.Restrict(AppointString);
 			int appCount = AppointmentItemCollection.Count;
 			for (int i = 1; i <= appCount; i++)
