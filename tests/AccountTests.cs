@@ -14,7 +14,7 @@ public class AccountTests
 		Assert.True(server.CheckRegisterUser("anna", "", ""));
 		Assert.True(server.CheckRegisterUser("someone", "Ben", "Brown"));
 		Assert.False(server.CheckRegisterUser("carl", "Carl", "Clark"));
-		server.RegisterUser("anna", "Another", "Anna", "x");
+		Assert.False(server.RegisterUser("anna", "Another", "Anna", "x"));
 		Assert.Equal(new[] { "anna", "ben" }, server.GetAllUserList().Cast<ClsUser>().Select(u => u.UserName).ToArray());
 		Assert.Equal(1, server.AdminUserCount());
 

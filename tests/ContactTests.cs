@@ -14,6 +14,7 @@ public class ContactTests
 		contact.EntryID = entryId;
 		contact.FullName = fullName;
 		contact.Email1Address = entryId.ToLower() + "@example.com";
+		contact.OtherFaxNumber = entryId + " fax";
 		contact.Birthday = new DateTime(1980, 5, 17);
 		contact.Anniversary = new DateTime(2005, 6, 1);
 		contact.LastModificationTime = modified;
@@ -54,6 +55,7 @@ public class ContactTests
 		server.SetAllDBContactItems(ref bens, "ben");
 		Assert.Equal(new[] { "Eve Evans", "Finn Ford", "Gus Grey" }, Names(server.GetExistDBContactItems(anna)));
 		Assert.Equal("b1@example.com", server.GetDBContactItems(ben).Tables["Table"].Rows[0]["Email1Address"]);
+		Assert.Equal(new[] { "B1 fax", "B2 fax", "B3 fax" }, server.GetDBContactItems(ben).Tables["Table"].Rows.Cast<DataRow>().Select(r => (string)r["OtherFaxNumber"]).OrderBy(n => n).ToArray());
 
 		// The tables for a later pass hold the items added before the sync start, flagged for removal.
 		server.setSyncStartDate("ben", DateTime.Now.AddMinutes(1));

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using OfficeCalendarDataLibrary;
 using Xunit;
 
@@ -21,5 +23,18 @@ public class SyncDateTests
 		Assert.Equal(last.ToUniversalTime(), server.getSyncDate("ben"));
 		Assert.Equal(start.ToUniversalTime(), server.getSyncStartDate("ben"));
 		Assert.Equal(new DateTime(1970, 1, 1), server.getSyncDate("anna"));
+
+		// A server whose culture writes the day first keeps the same dates.
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
+		try
+		{
+			server.setSyncDate("anna", last);
+			Assert.Equal(last.ToUniversalTime(), server.getSyncDate("anna"));
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = culture;
+		}
 	}
 }

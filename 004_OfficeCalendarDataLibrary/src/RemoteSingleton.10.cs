@@ -149,7 +149,7 @@ namespace OfficeCalendarDataLibrary
 						dataContact["ReferredBy"] = objContact.ReferredBy;
 						dataContact["SelectedMailingAddress"] = objContact.SelectedMailingAddress;
 						dataContact["Sensitivity"] = objContact.Sensitivity;
-						dataContact["PagerNumber"] = objContact.PagerNumber;
+						dataContact["OtherFaxNumber"] = objContact.OtherFaxNumber;
 						dataContact["Spouse"] = objContact.Spouse;
 						dataContact["Subject"] = objContact.Subject;
 						dataContact["Suffix"] = objContact.Suffix;
@@ -326,7 +326,7 @@ namespace OfficeCalendarDataLibrary
 							dataContact2["ReferredBy"] = objContact.ReferredBy;
 							dataContact2["SelectedMailingAddress"] = objContact.SelectedMailingAddress;
 							dataContact2["Sensitivity"] = objContact.Sensitivity;
-							dataContact2["PagerNumber"] = objContact.PagerNumber;
+							dataContact2["OtherFaxNumber"] = objContact.OtherFaxNumber;
 							dataContact2["Spouse"] = objContact.Spouse;
 							dataContact2["Subject"] = objContact.Subject;
 							dataContact2["Suffix"] = objContact.Suffix;

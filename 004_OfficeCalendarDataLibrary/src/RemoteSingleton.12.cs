@@ -26,6 +26,13 @@ namespace OfficeCalendarDataLibrary
 			return value.ToString().Replace("'", "''");
 		}
 
+		// A text value of an INSERT: a ? marker in the SQL and the value, null as empty, bound to it.
+		private void AppendTextParameter(StringBuilder sql, OleDbCommand command, object value)
+		{
+			sql.Append("?, ");
+			command.Parameters.AddWithValue("?", value ?? "");
+		}
+
 		// A DBNull date reads as 01/01/1900.
 		private DateTime DateTimeConvertNull(object value)
 		{

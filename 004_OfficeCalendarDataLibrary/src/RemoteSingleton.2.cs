@@ -1,6 +1,7 @@
 using System;
 using System.Data.OleDb;
 using System.Data;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
@@ -358,6 +359,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "GetAllUserList");
+                throw;
             }
             finally
             {
@@ -407,7 +409,7 @@ namespace OfficeCalendarDataLibrary{
             OleDbConnection conn = new OleDbConnection(connString);
             try
             {
-                string strSQL = "Update Tbl_User Set FirstSyncGMT = #" + syncDate.ToUniversalTime().ToString() + "# where UserID = " + UserID + "";
+                string strSQL = "Update Tbl_User Set FirstSyncGMT = #" + syncDate.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where UserID = " + UserID + "";
                 conn.Open();
                 OleDbCommand cmd = new OleDbCommand(strSQL, conn);
                 cmd.ExecuteNonQuery();
@@ -430,7 +432,7 @@ namespace OfficeCalendarDataLibrary{
             OleDbConnection conn = new OleDbConnection(connString);
             try
             {
-                string strSQL = "Update Tbl_User Set LastSyncGMT = #" + syncDate.ToUniversalTime().ToString() + "# where UserID = " + UserID + "";
+                string strSQL = "Update Tbl_User Set LastSyncGMT = #" + syncDate.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where UserID = " + UserID + "";
                 conn.Open();
                 OleDbCommand cmd = new OleDbCommand(strSQL, conn);
                 cmd.ExecuteNonQuery();
@@ -453,7 +455,7 @@ namespace OfficeCalendarDataLibrary{
             OleDbConnection conn = new OleDbConnection(connString);
             try
             {
-                string strSQL = "Update Tbl_User Set SyncStartGMT = #" + syncDate.ToUniversalTime().ToString() + "# where UserID = " + UserID + "";
+                string strSQL = "Update Tbl_User Set SyncStartGMT = #" + syncDate.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where UserID = " + UserID + "";
                 conn.Open();
                 OleDbCommand cmd = new OleDbCommand(strSQL, conn);
                 cmd.ExecuteNonQuery();
@@ -545,8 +547,8 @@ namespace OfficeCalendarDataLibrary{
                 System.Text.StringBuilder strSQL = new System.Text.StringBuilder("Update Tbl_Appointment SET ");
                 strSQL.AppendFormat("Subject = '{0}', ", ConvertNullForSQL(appointment.Subject));
                 strSQL.AppendFormat("Location = '{0}', ", ConvertNullForSQL(appointment.Location));
-                strSQL.AppendFormat("StartDate = #{0}#, ", ConvertNullForSQL(appointment.StartDate.ToString()));
-                strSQL.AppendFormat("EndDate = #{0}#, ", ConvertNullForSQL(appointment.EndDate.ToString()));
+                strSQL.AppendFormat("StartDate = #{0}#, ", ConvertNullForSQL(appointment.StartDate.ToString(CultureInfo.InvariantCulture)));
+                strSQL.AppendFormat("EndDate = #{0}#, ", ConvertNullForSQL(appointment.EndDate.ToString(CultureInfo.InvariantCulture)));
                 strSQL.AppendFormat("AllDayEvent = {0}, ", ConvertNullForSQL(appointment.AllDayEvent));
                 strSQL.AppendFormat("BillingInformation = '{0}', ", ConvertNullForSQL(appointment.BillingInformation));
                 strSQL.AppendFormat("Body = '{0}', ", ConvertNullForSQL(appointment.Body));
@@ -576,7 +578,7 @@ namespace OfficeCalendarDataLibrary{
                 strSQL.AppendFormat("ReminderPlaySound = {0}, ", ConvertNullForSQL(appointment.ReminderPlaySound));
                 strSQL.AppendFormat("ReminderSet = {0}, ", ConvertNullForSQL(appointment.ReminderSet));
                 strSQL.AppendFormat("ReminderSoundFile = '{0}', ", ConvertNullForSQL(appointment.Remindersoundfile));
-                strSQL.AppendFormat("ReplyTime = #{0}#, ", ConvertNullForSQL(appointment.ReplyTime.ToString()));
+                strSQL.AppendFormat("ReplyTime = #{0}#, ", ConvertNullForSQL(appointment.ReplyTime.ToString(CultureInfo.InvariantCulture)));
                 strSQL.AppendFormat("RequiredAttendees = '{0}', ", ConvertNullForSQL(appointment.RequiredAttendees));
                 strSQL.AppendFormat("RecDayOfMonth = {0}, ", ConvertNullForSQL(appointment.RecDayOfMonth));
                 strSQL.AppendFormat("RecDayOfWeek = {0}, ", ConvertNullForSQL(appointment.RecDayOfWeek));
@@ -590,7 +592,7 @@ namespace OfficeCalendarDataLibrary{
                 strSQL.AppendFormat("RecReoccurenceType = {0}, ", ConvertNullForSQL(appointment.RecReocurrenceType));
                 strSQL.AppendFormat("RecStartDate = '{0}', ", ConvertNullForSQL(appointment.RecStartDate.ToString()));
                 strSQL.AppendFormat("RecStartTime = '{0}', ", ConvertNullForSQL(appointment.RecStartTime.ToString()));
-                strSQL.AppendFormat("LastModifiedGMT = #{0}# ", ConvertNullForSQL(System.DateTime.UtcNow.ToString()));
+                strSQL.AppendFormat("LastModifiedGMT = #{0}# ", ConvertNullForSQL(System.DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
                 strSQL.AppendFormat("WHERE EntryID = '{0}'", ConvertNullForSQL(appointment.EntryID));
             
                 LogStep("Update Tbl_Appointment WHERE EntryID = '" + ConvertNullForSQL(appointment.EntryID) + "'");
@@ -606,6 +608,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "UpdateAppointmentItem");
+                throw;
             }
             finally
             {

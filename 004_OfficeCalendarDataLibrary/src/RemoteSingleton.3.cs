@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using System.Data.OleDb;
 using System.IO;
 using System.Text;
@@ -15,6 +16,7 @@ namespace OfficeCalendarDataLibrary
             OleDbConnection myConnection = new OleDbConnection(connString);
             try
             {
+                OleDbCommand myCommand = new OleDbCommand("", myConnection);
                 StringBuilder strSql = new StringBuilder("INSERT INTO Tbl_Appointment (");
 
                 strSql.Append("UserID, EntryID, Subject, Location, StartDate, EndDate, AllDayEvent, BillingInformation, Body, ");
@@ -28,44 +30,44 @@ namespace OfficeCalendarDataLibrary
 
                 
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.UserID));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.EntryID));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.Subject));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.Location));
-                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(appointment.StartDate.ToString()));
-                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(appointment.EndDate.ToString()));
+                AppendTextParameter(strSql, myCommand, appointment.EntryID);
+                AppendTextParameter(strSql, myCommand, appointment.Subject);
+                AppendTextParameter(strSql, myCommand, appointment.Location);
+                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(appointment.StartDate.ToString(CultureInfo.InvariantCulture)));
+                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(appointment.EndDate.ToString(CultureInfo.InvariantCulture)));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.AllDayEvent));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.BillingInformation));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.Body));
+                AppendTextParameter(strSql, myCommand, appointment.BillingInformation);
+                AppendTextParameter(strSql, myCommand, appointment.Body);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.BusyStatus));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.Contacts));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.Categories));
+                AppendTextParameter(strSql, myCommand, appointment.Contacts);
+                AppendTextParameter(strSql, myCommand, appointment.Categories);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.ConferenceServerAllowExternal));
                 int passwordStart = strSql.Length;
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.ConferenceServerPassword));
+                AppendTextParameter(strSql, myCommand, appointment.ConferenceServerPassword);
                 int passwordEnd = strSql.Length;
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.Duration));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.EventAddress));
+                AppendTextParameter(strSql, myCommand, appointment.EventAddress);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.Importance));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.IsOnlineMeeting));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.IsRecurring));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.Label));
+                AppendTextParameter(strSql, myCommand, appointment.Label);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.MeetingStatus));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.NetMeetingAutoStart));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.NetMeetingDocPathName));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.NetMeetingOrganizerAlias));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.NetMeetingServer));
+                AppendTextParameter(strSql, myCommand, appointment.NetMeetingDocPathName);
+                AppendTextParameter(strSql, myCommand, appointment.NetMeetingOrganizerAlias);
+                AppendTextParameter(strSql, myCommand, appointment.NetMeetingServer);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.NetMeetingType));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.NetShowUrl));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.Mileage));
+                AppendTextParameter(strSql, myCommand, appointment.NetShowUrl);
+                AppendTextParameter(strSql, myCommand, appointment.Mileage);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.Sensitivity));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.OptionalAttendees));
+                AppendTextParameter(strSql, myCommand, appointment.OptionalAttendees);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.ReminderMinutesBeforeStart));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.ReminderOverrideDefault));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.ReminderPlaySound));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.ReminderSet));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.Remindersoundfile));
-                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(appointment.ReplyTime.ToString()));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.RequiredAttendees));
+                AppendTextParameter(strSql, myCommand, appointment.Remindersoundfile);
+                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(appointment.ReplyTime.ToString(CultureInfo.InvariantCulture)));
+                AppendTextParameter(strSql, myCommand, appointment.RequiredAttendees);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.RecDayOfMonth));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.RecDayOfWeek));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.RecDuration));
@@ -79,12 +81,12 @@ namespace OfficeCalendarDataLibrary
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.RecReocurrenceType));
                 strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.RecStartDate.ToString()));
                 strSql.AppendFormat("'{0}', ", ConvertNullForSQL(appointment.RecStartTime.ToString()));
-                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString()));
-                strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString()));
+                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
+                strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
                 
                 LogStep(strSql.ToString().Remove(passwordStart, passwordEnd - passwordStart).Insert(passwordStart, "'***', "));
                 myConnection.Open();
-                OleDbCommand myCommand = new OleDbCommand(strSql.ToString(), myConnection);
+                myCommand.CommandText = strSql.ToString();
                 myCommand.ExecuteNonQuery();
                 myConnection.Close();
 
@@ -92,6 +94,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "AddUserContactItem");
+                throw;
             }
             finally
             {
@@ -115,6 +118,7 @@ namespace OfficeCalendarDataLibrary
             OleDbConnection myConnection = new OleDbConnection(connString);
             try
             {
+                OleDbCommand myCommand = new OleDbCommand("", myConnection);
                 StringBuilder strSql = new StringBuilder("INSERT INTO Tbl_Task (");
 
                 strSql.Append("UserID, EntryID, ActualWork, BillingInformation, Body, Categories, Companies, Complete, ContactsName, DateCompleted, ");
@@ -122,35 +126,35 @@ namespace OfficeCalendarDataLibrary
                 strSql.Append("LastModifiedGMT, RecordAddedGMT ) VALUES ( ");
 
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.UserID));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.EntryID));
+                AppendTextParameter(strSql, myCommand, task.EntryID);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.ActualWork));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.BillingInformation));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.Body));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.Categories));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.Companies));
+                AppendTextParameter(strSql, myCommand, task.BillingInformation);
+                AppendTextParameter(strSql, myCommand, task.Body);
+                AppendTextParameter(strSql, myCommand, task.Categories);
+                AppendTextParameter(strSql, myCommand, task.Companies);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.Complete));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.ContactsName));
-                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(task.DateCompleted.ToString()));
-                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(task.Duedate.ToString()));
+                AppendTextParameter(strSql, myCommand, task.ContactsName);
+                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(task.DateCompleted.ToString(CultureInfo.InvariantCulture)));
+                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(task.Duedate.ToString(CultureInfo.InvariantCulture)));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.Importance));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.Mileage));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.Owner));
+                AppendTextParameter(strSql, myCommand, task.Mileage);
+                AppendTextParameter(strSql, myCommand, task.Owner);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.PercentComplete));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.Priority));
+                AppendTextParameter(strSql, myCommand, task.Priority);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.Sensitivity));
-                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(task.StartDate.ToString()));
+                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(task.StartDate.ToString(CultureInfo.InvariantCulture)));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.Status));
-                strSql.AppendFormat("'{0}', ", ConvertNullForSQL(task.Subject));
+                AppendTextParameter(strSql, myCommand, task.Subject);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.TeamTask));
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(task.TotalWork));
-                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString()));
-                strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString()));
+                strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
+                strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
 
                 LogStep(strSql.ToString());
                 
                 
                 myConnection.Open();
-                OleDbCommand myCommand = new OleDbCommand(strSql.ToString(), myConnection);
+                myCommand.CommandText = strSql.ToString();
                 myCommand.ExecuteNonQuery();
                 myConnection.Close();
 
@@ -176,7 +180,7 @@ namespace OfficeCalendarDataLibrary
             try
             {
 
-                String selectString = "Update Tbl_Contact Set RecordDeletedGMT = #" + DateTime.Now.ToUniversalTime() + "# where EntryID = ?";
+                String selectString = "Update Tbl_Contact Set RecordDeletedGMT = #" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where EntryID = ?";
 
                 myConnection.Open();
                 OleDbCommand myCommand = new OleDbCommand(selectString, myConnection);
@@ -202,7 +206,7 @@ namespace OfficeCalendarDataLibrary
             OleDbConnection myConnection = new OleDbConnection(connString);
             try
             {
-                String selectString = "Update Tbl_Appointment Set RecordDeletedGMT = #" + DateTime.Now.ToUniversalTime() + "# where EntryID = ?";
+                String selectString = "Update Tbl_Appointment Set RecordDeletedGMT = #" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where EntryID = ?";
 
                 myConnection.Open();
                 OleDbCommand myCommand = new OleDbCommand(selectString, myConnection);
@@ -237,7 +241,7 @@ namespace OfficeCalendarDataLibrary
             {
 
                 String selectString = "Select * from Tbl_User where UserID <> " + thisUserID +
-                    " and RecordDeletedGMT is not null and RecordDeletedGMT >= #" + LastSyncDate + "#";
+                    " and RecordDeletedGMT is not null and RecordDeletedGMT >= #" + LastSyncDate.ToString(CultureInfo.InvariantCulture) + "#";
 
                 myConnection.Open();
                 DBCommand = new OleDbCommand(selectString, myConnection);
@@ -301,6 +305,7 @@ namespace OfficeCalendarDataLibrary
                 {
                     try
                     {
+                        DBCommand = new OleDbCommand("", myConnection);
                         StringBuilder strSql = new StringBuilder("INSERT INTO Tbl_AppointmentExceptions (");
 
                         strSql.Append("UserID, EntryID, BaseEntryID, Subject, Location, StartDate, EndDate, AllDayEvent, BillingInformation, Body, ");
@@ -314,45 +319,45 @@ namespace OfficeCalendarDataLibrary
 
                         
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(userID));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.EntryID));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(entryID));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.Subject));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.Location));
-                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.StartDate.ToString()));
-                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.EndDate.ToString()));
+                        AppendTextParameter(strSql, DBCommand, tmp.EntryID);
+                        AppendTextParameter(strSql, DBCommand, entryID);
+                        AppendTextParameter(strSql, DBCommand, tmp.Subject);
+                        AppendTextParameter(strSql, DBCommand, tmp.Location);
+                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.StartDate.ToString(CultureInfo.InvariantCulture)));
+                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.EndDate.ToString(CultureInfo.InvariantCulture)));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.AllDayEvent));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.BillingInformation));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.Body));
+                        AppendTextParameter(strSql, DBCommand, tmp.BillingInformation);
+                        AppendTextParameter(strSql, DBCommand, tmp.Body);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.BusyStatus));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.Contacts));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.Categories));
+                        AppendTextParameter(strSql, DBCommand, tmp.Contacts);
+                        AppendTextParameter(strSql, DBCommand, tmp.Categories);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ConferenceServerAllowExternal));
                         int passwordStart = strSql.Length;
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.ConferenceServerPassword));
+                        AppendTextParameter(strSql, DBCommand, tmp.ConferenceServerPassword);
                         int passwordEnd = strSql.Length;
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.Duration));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.EventAddress));
+                        AppendTextParameter(strSql, DBCommand, tmp.EventAddress);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.Importance));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.IsOnlineMeeting));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.IsRecurring));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.Label));
+                        AppendTextParameter(strSql, DBCommand, tmp.Label);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.MeetingStatus));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.NetMeetingAutoStart));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.NetMeetingDocPathName));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.NetMeetingOrganizerAlias));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.NetMeetingServer));
+                        AppendTextParameter(strSql, DBCommand, tmp.NetMeetingDocPathName);
+                        AppendTextParameter(strSql, DBCommand, tmp.NetMeetingOrganizerAlias);
+                        AppendTextParameter(strSql, DBCommand, tmp.NetMeetingServer);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.NetMeetingType));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.NetShowUrl));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.Mileage));
+                        AppendTextParameter(strSql, DBCommand, tmp.NetShowUrl);
+                        AppendTextParameter(strSql, DBCommand, tmp.Mileage);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.Sensitivity));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.OptionalAttendees));
+                        AppendTextParameter(strSql, DBCommand, tmp.OptionalAttendees);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ReminderMinutesBeforeStart));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ReminderOverrideDefault));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ReminderPlaySound));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ReminderSet));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.Remindersoundfile));
-                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.ReplyTime.ToString()));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.RequiredAttendees));
+                        AppendTextParameter(strSql, DBCommand, tmp.Remindersoundfile);
+                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.ReplyTime.ToString(CultureInfo.InvariantCulture)));
+                        AppendTextParameter(strSql, DBCommand, tmp.RequiredAttendees);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecDayOfMonth));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecDayOfWeek));
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecDuration));
@@ -366,11 +371,11 @@ namespace OfficeCalendarDataLibrary
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecReocurrenceType));
                         strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.RecStartDate.ToString()));
                         strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.RecStartTime.ToString()));
-                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString()));
-                        strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString()));
+                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
+                        strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
 
                         LogStep(strSql.ToString().Remove(passwordStart, passwordEnd - passwordStart).Insert(passwordStart, "'***', "));
-                        DBCommand = new OleDbCommand(strSql.ToString(), myConnection);
+                        DBCommand.CommandText = strSql.ToString();
                         DBCommand.ExecuteNonQuery();
                     }
                     catch (Exception exc)

@@ -1,5 +1,6 @@
 using System;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace OfficeCalendarDataLibrary
@@ -205,7 +206,7 @@ namespace OfficeCalendarDataLibrary
                 ClsAppointment objAppointment;
                 if (dtSync.Date.CompareTo(Convert.ToDateTime("1/1/1970")) > 0)
                 {
-                    SQLSelect = "Select * from Tbl_Appointment where UserID = " + AppUserID + " and IsRecurring and RecordDeletedGMT is null and LastModifiedGMT > #" + dtSync + "#";
+                    SQLSelect = "Select * from Tbl_Appointment where UserID = " + AppUserID + " and IsRecurring and RecordDeletedGMT is null and LastModifiedGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#";
                 }
                 else
                 {
@@ -254,7 +255,7 @@ namespace OfficeCalendarDataLibrary
                 ClsAppointment objAppointment;
                 if (dtSync.Date.CompareTo(Convert.ToDateTime("1/1/1970")) > 0)
                 {
-                    SQLSelect = "Select * from Tbl_Appointment where UserID <> " + AppUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Calendars' and WriteRight=true and userID =" + AppUserID + ") and RecordDeletedGMT is null and IsRecurring and ( (LastModifiedGMT > #" + dtSync + "#) or (UserID in (Select UserID from Tbl_User where FirstSyncGMT > #" + dtSync + "#)) )";
+                    SQLSelect = "Select * from Tbl_Appointment where UserID <> " + AppUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Calendars' and WriteRight=true and userID =" + AppUserID + ") and RecordDeletedGMT is null and IsRecurring and ( (LastModifiedGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#) or (UserID in (Select UserID from Tbl_User where FirstSyncGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#)) )";
                 }
                 else
                 {
@@ -304,7 +305,7 @@ namespace OfficeCalendarDataLibrary
                 ClsNotes objNotes;
                 if (dtSync.Date.CompareTo(Convert.ToDateTime("1/1/1970")) > 0)
                 {
-                    SQLSelect = "Select * from Tbl_Notes where UserID <> " + NoteUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Notes' and ReadRight=true and userID =" + NoteUserID + ") and RecordDeletedGMT is null and ( (LastModifiedGMT > #" + dtSync + "#) or (RecordAddedGMT < #" + dtSync + "#) or (UserID in (Select UserID from Tbl_User where FirstSyncGMT > #" + dtSync + "#)) )";
+                    SQLSelect = "Select * from Tbl_Notes where UserID <> " + NoteUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Notes' and ReadRight=true and userID =" + NoteUserID + ") and RecordDeletedGMT is null and ( (LastModifiedGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#) or (RecordAddedGMT < #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#) or (UserID in (Select UserID from Tbl_User where FirstSyncGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#)) )";
                 }
                 else
                 {

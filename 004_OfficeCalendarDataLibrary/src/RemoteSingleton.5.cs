@@ -11,6 +11,7 @@
  */
 using System;
 using System.Data;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Collections;
 using System.Xml.Serialization;
@@ -213,9 +214,9 @@ namespace OfficeCalendarDataLibrary
 			{
 				// Selects other users' appointments, never the caller's own, limited to owners for
 				// whom the caller holds DeleteRight on Calendars and to records added before the
-				// sync start date; the date is written through DateTime's default string form
+				// sync start date; the date is written in the invariant (month-first) form
 				// between # delimiters.
-				string myQuery = "Select * from Tbl_Appointment where UserID <> " + AppUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Calendars' and DeleteRight=true and userID =" + AppUserID + ") and RecordAddedGMT < #" + SyncStartDate + "#";
+				string myQuery = "Select * from Tbl_Appointment where UserID <> " + AppUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Calendars' and DeleteRight=true and userID =" + AppUserID + ") and RecordAddedGMT < #" + SyncStartDate.ToString(CultureInfo.InvariantCulture) + "#";
 
 				myConnection.Open();
 				OleDbDataAdapter myOleDbDataAdapter = new OleDbDataAdapter(myQuery, myConnection);
@@ -306,7 +307,7 @@ namespace OfficeCalendarDataLibrary
 				// Besides every Tbl_Contact column, the select list contains the sync start date
 				// as an extra computed column, so the filled table has one more column than the
 				// appointment, note and task tables.
-				string myQuery = "Select *,#" + SyncStartDate.ToString() + "# from Tbl_Contact where UserID <> " + ContactUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Contacts' and DeleteRight=true and userID =" + ContactUserID + ") and RecordAddedGMT < #" + SyncStartDate + "#";
+				string myQuery = "Select *,#" + SyncStartDate.ToString(CultureInfo.InvariantCulture) + "# from Tbl_Contact where UserID <> " + ContactUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Contacts' and DeleteRight=true and userID =" + ContactUserID + ") and RecordAddedGMT < #" + SyncStartDate.ToString(CultureInfo.InvariantCulture) + "#";
 
 				myConnection.Open();
 				OleDbDataAdapter myOleDbDataAdapter = new OleDbDataAdapter(myQuery, myConnection);
@@ -393,7 +394,7 @@ namespace OfficeCalendarDataLibrary
 			{
 				// Access is limited by FolderType 'Notes'; rights granted for other folder types
 				// do not bring in notes.
-				string myQuery = "Select * from Tbl_Notes where UserID <> " + NotesUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Notes' and DeleteRight=true and userID =" + NotesUserID + ") and RecordAddedGMT < #" + SyncStartDate + "#";
+				string myQuery = "Select * from Tbl_Notes where UserID <> " + NotesUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Notes' and DeleteRight=true and userID =" + NotesUserID + ") and RecordAddedGMT < #" + SyncStartDate.ToString(CultureInfo.InvariantCulture) + "#";
 
 				myConnection.Open();
 				OleDbDataAdapter myOleDbDataAdapter = new OleDbDataAdapter(myQuery, myConnection);
@@ -477,7 +478,7 @@ namespace OfficeCalendarDataLibrary
 			{
 				// FolderType 'Tasks' and DeleteRight restrict which other users' tasks are
 				// returned; the caller's own tasks are excluded by UserID <>.
-				string myQuery = "Select * from Tbl_Task where UserID <> " + TaskUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Tasks' and DeleteRight=true and userID =" + TaskUserID + ") and RecordAddedGMT < #" + SyncStartDate + "#";
+				string myQuery = "Select * from Tbl_Task where UserID <> " + TaskUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Tasks' and DeleteRight=true and userID =" + TaskUserID + ") and RecordAddedGMT < #" + SyncStartDate.ToString(CultureInfo.InvariantCulture) + "#";
 
 				myConnection.Open();
 				OleDbDataAdapter myOleDbDataAdapter = new OleDbDataAdapter(myQuery, myConnection);
@@ -644,7 +645,7 @@ namespace OfficeCalendarDataLibrary
 					// Selects the user's own appointments modified after the last sync that are
 					// not deleted; the full DateTime, time included, is placed between #
 					// delimiters.
-					myQuery = "Select * from Tbl_Appointment where UserID = " + AppUserID + " and LastModifiedGMT > #" + SyncDate + "#  and RecordDeletedGMT is null";
+					myQuery = "Select * from Tbl_Appointment where UserID = " + AppUserID + " and LastModifiedGMT > #" + SyncDate.ToString(CultureInfo.InvariantCulture) + "#  and RecordDeletedGMT is null";
 				}
 				else
 				{

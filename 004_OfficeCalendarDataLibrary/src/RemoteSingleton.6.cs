@@ -25,8 +25,7 @@ namespace OfficeCalendarDataLibrary
         /// <summary>
         /// Returns a ClsContact for each of this user's contacts that has not been deleted and was
         /// modified or added after the user's sync date. The result is empty when the sync date is
-        /// not later than the threshold day. It is partial when an error occurs partway through
-        /// reading, because the rows added before the error are kept.
+        /// not later than the threshold day. An error partway through reading is rethrown.
         /// </summary>
         public ArrayList GetDBModifiedContactItems(Int32 ContactUserID)
 		{
@@ -213,10 +212,10 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch (Exception ex) 
 			{ 
-				// The exception is not rethrown. The caller gets a list that may be partial and
-				// has no signal that an error occurred, apart from the message box shown on this
-				// process's UI.
+				// The error is shown on this process's UI and rethrown, so the caller gets no
+				// partial list.
 				MessageBox.Show(ex.Message, "GetDBModifiedContactItems");
+				throw;
 			}
 			finally
             {
@@ -419,9 +418,9 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch (Exception ex) 
 			{ 
-				// The error is only displayed; the deleted appointments mapped before the failing
-				// row stay in the returned list.
+				// The error is displayed and rethrown to the caller.
 				MessageBox.Show(ex.Message, "GetDBDeletedAppointmentItems");
+				throw;
 			}
 			finally
 			{
@@ -687,9 +686,7 @@ namespace OfficeCalendarDataLibrary
        public DataTable GetOwnerDBAppointmentItemsDT(Int32 AppUserID)
 		{
             #region "Ajust Dataset"
-            // The table is created before the try block so that a failed query still returns a
-            // table, possibly without the three flag columns if the error comes before they are
-            // added.
+            // The table is created before the try block; a failed query is rethrown.
             DataTable MyDatatable = new DataTable();
             DataColumn BlConlomn = new DataColumn();
             // The three flag columns are Boolean, do not allow nulls and default to false, so a
@@ -780,9 +777,9 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch (Exception ex) 
 			{ 
-				// The error is displayed and the table is still returned, holding whatever Fill
-				// and the flag steps completed before the failure.
+				// The error is displayed and rethrown to the caller.
 				MessageBox.Show(ex.Message, "GetOwnerDBAppointmentItemsDT");
+				throw;
 			}
             finally
             {

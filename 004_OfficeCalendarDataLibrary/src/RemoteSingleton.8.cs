@@ -144,7 +144,7 @@ namespace OfficeCalendarDataLibrary
 						myRow["ReferredBy"] = oItems.ReferredBy;
 						myRow["SelectedMailingAddress"] = oItems.SelectedMailingAddress;
 						myRow["Sensitivity"] = oItems.Sensitivity;
-						myRow["PagerNumber"] = oItems.PagerNumber ;
+						myRow["OtherFaxNumber"] = oItems.OtherFaxNumber;
 						myRow["Spouse"] = oItems.Spouse;
 						myRow["Subject"] = oItems.Subject;
 						myRow["Suffix"] = oItems.Suffix;
@@ -337,7 +337,7 @@ namespace OfficeCalendarDataLibrary
 							contactRow1["ReferredBy"] = oItems.ReferredBy;
 							contactRow1["SelectedMailingAddress"] = oItems.SelectedMailingAddress;
 							contactRow1["Sensitivity"] = oItems.Sensitivity;
-							contactRow1["PagerNumber"] = oItems.PagerNumber ;
+							contactRow1["OtherFaxNumber"] = oItems.OtherFaxNumber;
 							contactRow1["Spouse"] = oItems.Spouse;
 							contactRow1["Subject"] = oItems.Subject;
 							contactRow1["Suffix"] = oItems.Suffix;

@@ -433,6 +433,11 @@ namespace OfficeCalendarDataLibrary
 				// written. Earlier items have already been committed one row at a time.
 				MessageBox.Show(errMsg.Message,"SetAllDBAppointmentRecurItems");
 			}
+			finally
+			{
+				if(cn.State != ConnectionState.Closed )
+					cn.Close();
+			}
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.Data.OleDb;
 using System.Text;
 using System.Windows.Forms;
@@ -702,19 +703,19 @@ namespace OfficeCalendarDataLibrary
 				}
 				dr.Close();
 				
-				strSQL = "Delete from Tbl_User where RecordDeletedGMT < #" + xdate + "#";
+				strSQL = "Delete from Tbl_User where RecordDeletedGMT < #" + xdate.ToString(CultureInfo.InvariantCulture) + "#";
 				OleDbCommand delCmd = new OleDbCommand(strSQL, cnn);
 				delCmd.ExecuteNonQuery();
 
-				strSQL = "Delete from Tbl_Contact where RecordDeletedGMT < #" + xdate + "#";
+				strSQL = "Delete from Tbl_Contact where RecordDeletedGMT < #" + xdate.ToString(CultureInfo.InvariantCulture) + "#";
 				delCmd = new OleDbCommand(strSQL, cnn);
 				delCmd.ExecuteNonQuery();
 
-				strSQL = "Delete from Tbl_Appointment where RecordDeletedGMT < #" + xdate + "#";
+				strSQL = "Delete from Tbl_Appointment where RecordDeletedGMT < #" + xdate.ToString(CultureInfo.InvariantCulture) + "#";
 				delCmd = new OleDbCommand(strSQL, cnn);
 				delCmd.ExecuteNonQuery();
 
-				strSQL = "Delete from Tbl_Task where RecordDeletedGMT < #" + xdate + "#";
+				strSQL = "Delete from Tbl_Task where RecordDeletedGMT < #" + xdate.ToString(CultureInfo.InvariantCulture) + "#";
 				delCmd = new OleDbCommand(strSQL, cnn);
 				delCmd.ExecuteNonQuery();
 
@@ -1067,6 +1068,7 @@ namespace OfficeCalendarDataLibrary
 		public bool RegisterUser(string username, string first_name, string last_name, string password)
 		{
 			string regDate = "1/1/1970";
+			bool isRegistered = false;
 
 			OleDbConnection cnn = new OleDbConnection(connString);
 
@@ -1074,11 +1076,12 @@ namespace OfficeCalendarDataLibrary
 			{
 				if(!CheckRegisterUser(username, first_name, last_name))
 				{
-					string strSQL = "INSERT INTO tbl_user " + "(UserName, First_Name, Last_Name, Pass, UserType, LastSyncGMT, RecordAddedGMT, FirstSyncGMT) " + "values " + "(" + "'" + username.Replace("'", "''") + "', " + "'" + first_name.Replace("'", "''") + "', " + "'" + last_name.Replace("'", "''") + "', " + "'" + encrypt(password).Replace("'", "''") + "', " + "" + 0 + ", " + "#" + Convert.ToDateTime(regDate).ToUniversalTime() + "#, " + "#" + DateTime.Now.ToUniversalTime() + "#, " + "#" + Convert.ToDateTime(regDate).ToUniversalTime() + "#" + ")";
+					string strSQL = "INSERT INTO tbl_user " + "(UserName, First_Name, Last_Name, Pass, UserType, LastSyncGMT, RecordAddedGMT, FirstSyncGMT) " + "values " + "(" + "'" + username.Replace("'", "''") + "', " + "'" + first_name.Replace("'", "''") + "', " + "'" + last_name.Replace("'", "''") + "', " + "'" + encrypt(password).Replace("'", "''") + "', " + "" + 0 + ", " + "#" + Convert.ToDateTime(regDate).ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#, " + "#" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#, " + "#" + Convert.ToDateTime(regDate).ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#" + ")";
 
 					cnn.Open();
 					OleDbCommand cmd = new OleDbCommand(strSQL, cnn);
 					cmd.ExecuteNonQuery();
+					isRegistered = true;
 
 					cmd.Dispose();
 
@@ -1097,7 +1100,7 @@ namespace OfficeCalendarDataLibrary
 				}
 			}
 
-			return(true);
+			return(isRegistered);
 		}
 	}
 }

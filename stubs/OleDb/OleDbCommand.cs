@@ -1,8 +1,9 @@
 // Stand-in for the Jet OLE DB provider's System.Data.OleDb classes, compiled into the data
 // library's own assembly (see OleDbConnection.cs). The command hands the given SQL on to SQLite and
-// translates only what SQLite reads differently from Jet: #...# date literals and dates written in
-// quotes in the culture's general form become one sortable form, SELECT TOP n becomes LIMIT n, and
-// the ? markers are bound by position, whatever names the parameters carry.
+// translates only what SQLite reads differently from Jet: #...# date literals (month first, as Jet
+// reads them whatever the culture) and dates written in quotes in the culture's general form become
+// one sortable form, SELECT TOP n becomes LIMIT n, and the ? markers are bound by position, whatever
+// names the parameters carry.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -174,7 +175,7 @@ namespace System.Data.OleDb
 				else if (c == '#')
 				{
 					int end = sql.IndexOf('#', at + 1);
-					DateTime date = DateTime.Parse(sql.Substring(at + 1, end - at - 1), CultureInfo.CurrentCulture);
+					DateTime date = DateTime.Parse(sql.Substring(at + 1, end - at - 1), CultureInfo.InvariantCulture);
 					result.Append('\'').Append(Sortable(date)).Append('\'');
 					at = end + 1;
 				}

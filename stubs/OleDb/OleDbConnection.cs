@@ -106,9 +106,15 @@ namespace System.Data.OleDb
 		}
 	}
 
+	// Serializable like the provider's own, so that a failure reaches a remoting caller.
+	[Serializable]
 	public class OleDbException : DbException
 	{
 		public OleDbException(string message, Exception inner) : base(message, inner)
+		{
+		}
+
+		protected OleDbException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
 		{
 		}
 	}
