@@ -110,6 +110,8 @@ public class ServerTests : IDisposable
 		Start();
 		Assert.True(Find<Panel>("pnlKeycodeError").Visible);
 		Assert.Equal(shortened, Find<TextBox>("txtCodeErrorCurrentCode").Text);
+		// The stopped console is resized without failing.
+		Raise(console, "OnSizeChanged", EventArgs.Empty);
 	}
 
 	[Fact]

@@ -1252,8 +1252,9 @@ namespace OfficeCalendarServer
 					item.EnsureVisible();     
 				}              
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				MessageBox.Show(ex.Message, "FillListView");
 			}			
 		}
 		
@@ -1566,7 +1567,7 @@ namespace OfficeCalendarServer
 			{
 				Visible = true;
 			}
-			if(Server.AdminUserCount() > 0)
+			if(Server != null && Server.AdminUserCount() > 0)
 			{
 				pnluserlogin.Visible = true;
 				pnluserlogin.BringToFront();
