@@ -574,9 +574,10 @@ namespace OfficeCalendarDataLibrary
 			catch (Exception OleDBException)
 			{
 				// This handler catches every exception, not only OleDbException, so cast and
-				// indexing errors are also shown in the box instead of reaching the caller. Items
+				// indexing errors are also shown in the box and then reach the caller. Items
 				// processed before the failure stay written.
 				MessageBox.Show(OleDBException.Message,"SetAllDBTaskRecurItems");
+				throw;
 			}
 			finally
 			{

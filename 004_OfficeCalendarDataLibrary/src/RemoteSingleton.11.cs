@@ -46,6 +46,7 @@ namespace OfficeCalendarDataLibrary
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message, "HasWriteRights");
+                    throw;
                 }
                 finally
                 {

@@ -145,6 +145,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "SetDefaultRights");
+                throw;
             }
             finally
             {
@@ -212,6 +213,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "getSyncDate");
+                throw;
             }
             finally
             {
@@ -392,6 +394,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "getFirstSync");
+                throw;
             }
             finally
             {
@@ -418,6 +421,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "setFirstSync");
+                throw;
             }
             finally
             {
@@ -441,6 +445,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "setSyncDate");
+                throw;
             }
             finally
             {
@@ -464,6 +469,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "setSyncStartDate");
+                throw;
             }
             finally
             {
@@ -530,6 +536,7 @@ namespace OfficeCalendarDataLibrary{
             catch(Exception er)
             {
                 MessageBox.Show(er.Message, "GetDBAppointmentItems");
+                throw;
             }
             finally
             {

@@ -162,6 +162,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "AddTaskItem");
+                throw;
             }
             finally
             {
@@ -191,6 +192,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "DeleteContactItem");
+                throw;
             }
             finally
             {
@@ -221,6 +223,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "DeleteAppItem");
+                throw;
             }
             finally
             {
@@ -265,6 +268,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "GetDeletedUserList");
+                throw;
             }
             finally
             {
@@ -381,6 +385,7 @@ namespace OfficeCalendarDataLibrary
                     catch (Exception exc)
                     {
                         MessageBox.Show(exc.Message, "ProcessAppointmentExceptions");
+                        throw;
                     }
                 }
 
@@ -389,6 +394,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "ProcessAppExceptions");
+                throw;
             }
             finally
             {
@@ -415,6 +421,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "GetDBContactItems");
+                throw;
             }
             finally
             {
@@ -519,6 +526,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "CheckExistAppItem");
+                throw;
             }
             finally
             {
@@ -594,6 +602,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "CheckExistContactItem");
+                throw;
             }
             finally
             {

@@ -34,7 +34,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "CheckExistTaskItem");
-                return boolexist;
+                throw;
             }
             finally
             {
@@ -106,7 +106,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "GetDBAppointmentId");
-                return lngAppointmentID;
+                throw;
             }
             finally
             {
@@ -183,7 +183,7 @@ namespace OfficeCalendarDataLibrary
             {
                 MessageBox.Show(ex.Message, "GetDBAppointmentItems");
                 MessageBox.Show(ex.StackTrace, "GetDBAppointmentItems");
-                return alstAppointmentsReturn;
+                throw;
             }
             finally
             {
@@ -305,7 +305,7 @@ namespace OfficeCalendarDataLibrary
                 ClsNotes objNotes;
                 if (dtSync.Date.CompareTo(Convert.ToDateTime("1/1/1970")) > 0)
                 {
-                    SQLSelect = "Select * from Tbl_Notes where UserID <> " + NoteUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Notes' and ReadRight=true and userID =" + NoteUserID + ") and RecordDeletedGMT is null and ( (LastModifiedGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#) or (RecordAddedGMT < #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#) or (UserID in (Select UserID from Tbl_User where FirstSyncGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#)) )";
+                    SQLSelect = "Select * from Tbl_Notes where UserID <> " + NoteUserID + " and UserID in (Select OtherUserID from Tbl_UserRights where FolderType='Notes' and ReadRight=true and userID =" + NoteUserID + ") and RecordDeletedGMT is null and ( (LastModifiedGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#) or (RecordAddedGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#) or (UserID in (Select UserID from Tbl_User where FirstSyncGMT > #" + dtSync.ToString(CultureInfo.InvariantCulture) + "#)) )";
                 }
                 else
                 {
@@ -421,7 +421,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "GetExistDBAppointmentItems");
-                return alstAppointmentsReturn;
+                throw;
             }
             finally
             {
@@ -561,7 +561,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "GetExistDBContactItems");
-                return alstContactsReturn;
+                throw;
             }
             finally
             {

@@ -6,8 +6,9 @@
  * and closes the connection in finally, so no connection or reader is shared between calls. The
  * DataTable methods append three Boolean flag columns, RemoveFromOC, RemoveFromOL and FoundInOL,
  * and preset them per row. Date cutoffs come from getSyncStartDate or getSyncDate applied to
- * GetDBUserName of the same ID. Errors are shown in a MessageBox and not rethrown, so callers
- * receive an empty or partly filled result instead of an exception.
+ * GetDBUserName of the same ID. Errors are shown in a MessageBox; the recurrence, appointment
+ * table and modified appointment reads then rethrow them, the others return an empty or partly
+ * filled result.
  */
 using System;
 using System.Data;
@@ -84,9 +85,10 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch (Exception ex)
 			{
-				// Showing the message and continuing means the caller cannot tell a failed read
-				// from an appointment that simply has no recurrence rows.
+				// The message is shown and the error rethrown, so a failed read is not taken for an
+				// appointment that simply has no recurrence rows.
 				MessageBox.Show(ex.Message, "GetDBAppRecurrenceItem");
+				throw;
 			}
 			finally
 			{
@@ -251,9 +253,9 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch (Exception ex)
 			{
-				// After an error the table may be empty, may lack the flag columns, or may hold
-				// rows whose flags were only partly set, depending on which step threw.
+				// The error is shown and rethrown to the caller.
 				MessageBox.Show(ex.Message, "GetDBAppointmentItemsDT");
+				throw;
 			}
 			finally
 			{
@@ -723,9 +725,9 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch (Exception ex)
 			{
-				// After an error the list holds the appointments converted before the failing row,
-				// and the caller gets that partial list.
+				// The error is shown and rethrown, so the caller gets no partial list.
 				MessageBox.Show(ex.Message, "GetDBModifiedAppointmentItems");
+				throw;
 			}
 			finally
 			{

@@ -6,8 +6,8 @@
  * ClsContact, ClsNotes or ClsAppointment, or fill a DataTable. The methods for changed items
  * compare rows against the sync date, the methods for deleted items only test RecordDeletedGMT,
  * and the appointment table method adds RemoveFromOC, RemoveFromOL and FoundInOL columns. No state
- * is shared between calls except connString; an error inside a query is shown in a message box,
- * and the method returns whatever it had collected up to that point.
+ * is shared between calls except connString; an error inside a query is shown in a message box
+ * and rethrown to the caller.
  */
 using System;
 using System.Data ;
@@ -307,6 +307,7 @@ namespace OfficeCalendarDataLibrary
 				// The error is only displayed. The method continues to its return and hands back
 				// the notes collected so far.
 				MessageBox.Show(ex.Message, "GetDBModifiedNoteItems");
+				throw;
 			}
 			finally
             {
@@ -589,9 +590,9 @@ namespace OfficeCalendarDataLibrary
             }
             catch (Exception ex)
             {
-                // The error is displayed and not rethrown, so the caller may receive a partial
-                // list.
+                // The error is displayed and rethrown, so the caller gets no partial list.
                 MessageBox.Show(ex.Message, "GetDBDeletedContactItems");
+                throw;
             }
             finally
             {
@@ -662,6 +663,7 @@ namespace OfficeCalendarDataLibrary
 			{ 
 				// The error is only displayed; the notes mapped before the failure are returned.
 				MessageBox.Show(ex.Message, "GetDBDeletedNoteItems");
+				throw;
 			}
 			finally
 			{

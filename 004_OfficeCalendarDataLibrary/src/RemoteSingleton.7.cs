@@ -5,7 +5,7 @@
  * RemoveFromOC and the deleted rows also marked RemoveFromOL. Two writer methods walk a
  * caller-supplied list, insert the items the database lacks and overwrite existing rows in place,
  * saving after every single row. Every method opens its own connection, reports a failure in a
- * message box instead of throwing, and closes the connection in finally.
+ * message box and rethrows it, and closes the connection in finally.
  */
 using System;
 using System.Data.OleDb;
@@ -21,8 +21,7 @@ namespace OfficeCalendarDataLibrary
 		#region client utilities
 		/// <summary>
 		/// Returns the user's contact rows added before the sync start date, with three extra
-		/// Boolean flags for the caller's comparison pass; on failure it still returns the table,
-		/// possibly empty.
+		/// Boolean flags for the caller's comparison pass; a failure is rethrown.
 		/// </summary>
 		public  DataTable GetOwnerDBContactItemsDT(int ContactUserID)
 		{
@@ -90,9 +89,9 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch(Exception ex)
 			{
-				// The exception is swallowed after the message, and the caller receives whatever
-				// the table held at that point.
+				// The exception is rethrown after the message.
 				MessageBox.Show(ex.Message,"GetOwnerDBContactItemsDT");
+				throw;
 			}
 			finally
 			{
@@ -165,6 +164,7 @@ namespace OfficeCalendarDataLibrary
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,"GetOwnerDBNotesItemsDT");
+				throw;
 			}
 			finally
 			{
@@ -234,6 +234,7 @@ namespace OfficeCalendarDataLibrary
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message,"GetOwnerDBTaskItemsDT");
+				throw;
 			}
 			finally
 			{
@@ -526,9 +527,9 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch(Exception ex)
 			{
-				// Failures are shown, not rethrown; the caller cannot tell how many items were
-				// saved.
+				// Failures are shown and rethrown; items saved before the failure stay saved.
 				MessageBox.Show(ex.Message,"SetDBAppointmentItems");
+				throw;
 			}
 			finally
 			{
@@ -626,8 +627,9 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch(Exception ex)
 			{
-				// The error is shown and swallowed; rules after the failing one are not processed.
+				// The error is shown and rethrown; rules after the failing one are not processed.
 				MessageBox.Show(ex.Message,"SetDBAppointmentRecurItems");
+				throw;
 			}
 			finally
 			{

@@ -139,6 +139,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "UpdateContactItem");
+                throw;
             }
             finally
             {
@@ -197,6 +198,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "UpdateTaskItem");
+                throw;
             }
             finally
             {
@@ -344,6 +346,7 @@ namespace OfficeCalendarDataLibrary
             catch (Exception e)
             {
                 MessageBox.Show(e.Message, "AddUserContactItem");
+                throw;
             }
             finally
             {
