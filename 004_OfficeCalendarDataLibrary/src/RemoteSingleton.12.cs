@@ -33,6 +33,13 @@ namespace OfficeCalendarDataLibrary
 			command.Parameters.AddWithValue("?", value ?? "");
 		}
 
+		// A text column of an UPDATE: "column = ?" with the value bound to the marker.
+		private void AppendTextParameter(StringBuilder sql, OleDbCommand command, string column, object value)
+		{
+			sql.Append(column).Append(" = ");
+			AppendTextParameter(sql, command, value);
+		}
+
 		// A DBNull date reads as 01/01/1900.
 		private DateTime DateTimeConvertNull(object value)
 		{

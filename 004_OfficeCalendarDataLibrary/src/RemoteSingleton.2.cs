@@ -160,13 +160,17 @@ namespace OfficeCalendarDataLibrary{
             try
             {
                 string sql = "UPDATE tbl_user SET ";
-                sql += "First_Name = '" + FirstName.Replace("'","''") + "', ";
-                sql += "Last_Name = '" + LastName.Replace("'","''") + "', ";
-                sql += "Pass = '" + encrypt(Pass).Replace("'","''") + "', ";
+                sql += "First_Name = ?, ";
+                sql += "Last_Name = ?, ";
+                sql += "Pass = ?, ";
                 sql += "UserType = " + usertype.ToString();
-                sql += " where username = '" + (username ?? string.Empty).Replace("'","''") + "'";
+                sql += " where username = ?";
                 conn.Open();
                 OleDbCommand cmd = new OleDbCommand(sql, conn);
+                cmd.Parameters.AddWithValue("?", FirstName);
+                cmd.Parameters.AddWithValue("?", LastName);
+                cmd.Parameters.AddWithValue("?", encrypt(Pass));
+                cmd.Parameters.AddWithValue("?", username ?? string.Empty);
                 cmd.ExecuteNonQuery();
                 cmd.Dispose();
                 conn.Close();
@@ -551,42 +555,43 @@ namespace OfficeCalendarDataLibrary{
             OleDbConnection conn = new OleDbConnection(connString);
             try
             {
+                OleDbCommand cmd = new OleDbCommand("", conn);
                 System.Text.StringBuilder strSQL = new System.Text.StringBuilder("Update Tbl_Appointment SET ");
-                strSQL.AppendFormat("Subject = '{0}', ", ConvertNullForSQL(appointment.Subject));
-                strSQL.AppendFormat("Location = '{0}', ", ConvertNullForSQL(appointment.Location));
+                AppendTextParameter(strSQL, cmd, "Subject", appointment.Subject);
+                AppendTextParameter(strSQL, cmd, "Location", appointment.Location);
                 strSQL.AppendFormat("StartDate = #{0}#, ", ConvertNullForSQL(appointment.StartDate.ToString(CultureInfo.InvariantCulture)));
                 strSQL.AppendFormat("EndDate = #{0}#, ", ConvertNullForSQL(appointment.EndDate.ToString(CultureInfo.InvariantCulture)));
                 strSQL.AppendFormat("AllDayEvent = {0}, ", ConvertNullForSQL(appointment.AllDayEvent));
-                strSQL.AppendFormat("BillingInformation = '{0}', ", ConvertNullForSQL(appointment.BillingInformation));
-                strSQL.AppendFormat("Body = '{0}', ", ConvertNullForSQL(appointment.Body));
+                AppendTextParameter(strSQL, cmd, "BillingInformation", appointment.BillingInformation);
+                AppendTextParameter(strSQL, cmd, "Body", appointment.Body);
                 strSQL.AppendFormat("BusyStatus = {0}, ", ConvertNullForSQL(appointment.BusyStatus));
-                strSQL.AppendFormat("Contacts = '{0}', ", ConvertNullForSQL(appointment.Contacts));
-                strSQL.AppendFormat("Categories = '{0}', ", ConvertNullForSQL(appointment.Categories));
+                AppendTextParameter(strSQL, cmd, "Contacts", appointment.Contacts);
+                AppendTextParameter(strSQL, cmd, "Categories", appointment.Categories);
                 strSQL.AppendFormat("ConferenceServerAllowExternal = {0}, ", ConvertNullForSQL(appointment.ConferenceServerAllowExternal));
-                strSQL.AppendFormat("ConferenceServerPassword = '{0}', ", ConvertNullForSQL(appointment.ConferenceServerPassword));
+                AppendTextParameter(strSQL, cmd, "ConferenceServerPassword", appointment.ConferenceServerPassword);
                 strSQL.AppendFormat("Duration = {0}, ", ConvertNullForSQL(appointment.Duration));
-                strSQL.AppendFormat("EventAddress = '{0}', ", ConvertNullForSQL(appointment.EventAddress));
+                AppendTextParameter(strSQL, cmd, "EventAddress", appointment.EventAddress);
                 strSQL.AppendFormat("Importance = {0}, ", ConvertNullForSQL(appointment.Importance));
                 strSQL.AppendFormat("IsOnlineMeeting = {0}, ", ConvertNullForSQL(appointment.IsOnlineMeeting));
                 strSQL.AppendFormat("IsRecurring = {0}, ", ConvertNullForSQL(appointment.IsRecurring));
-                strSQL.AppendFormat("Label = '{0}', ", ConvertNullForSQL(appointment.Label));
+                AppendTextParameter(strSQL, cmd, "Label", appointment.Label);
                 strSQL.AppendFormat("MeetingStatus = {0}, ", ConvertNullForSQL(appointment.MeetingStatus));
                 strSQL.AppendFormat("NetMeetingAutoStart = {0}, ", ConvertNullForSQL(appointment.NetMeetingAutoStart));
-                strSQL.AppendFormat("NetMeetingDocPathName = '{0}', ", ConvertNullForSQL(appointment.NetMeetingDocPathName));
-                strSQL.AppendFormat("NetMeetingOrganizerAlias = '{0}', ", ConvertNullForSQL(appointment.NetMeetingOrganizerAlias));
-                strSQL.AppendFormat("NetMeetingServer = '{0}', ", ConvertNullForSQL(appointment.NetMeetingServer));
+                AppendTextParameter(strSQL, cmd, "NetMeetingDocPathName", appointment.NetMeetingDocPathName);
+                AppendTextParameter(strSQL, cmd, "NetMeetingOrganizerAlias", appointment.NetMeetingOrganizerAlias);
+                AppendTextParameter(strSQL, cmd, "NetMeetingServer", appointment.NetMeetingServer);
                 strSQL.AppendFormat("NetMeetingType = {0}, ", ConvertNullForSQL(appointment.NetMeetingType));
-                strSQL.AppendFormat("NetShowURL = '{0}', ", ConvertNullForSQL(appointment.NetShowUrl));
-                strSQL.AppendFormat("Mileage = '{0}', ", ConvertNullForSQL(appointment.Mileage));
+                AppendTextParameter(strSQL, cmd, "NetShowURL", appointment.NetShowUrl);
+                AppendTextParameter(strSQL, cmd, "Mileage", appointment.Mileage);
                 strSQL.AppendFormat("Sensitivity = {0}, ", ConvertNullForSQL(appointment.Sensitivity));
-                strSQL.AppendFormat("OptionalAttendees = '{0}', ", ConvertNullForSQL(appointment.OptionalAttendees));
+                AppendTextParameter(strSQL, cmd, "OptionalAttendees", appointment.OptionalAttendees);
                 strSQL.AppendFormat("ReminderMinutesBeforeStart = {0}, ", ConvertNullForSQL(appointment.ReminderMinutesBeforeStart));
                 strSQL.AppendFormat("ReminderOverrideDefault = {0}, ", ConvertNullForSQL(appointment.ReminderOverrideDefault));
                 strSQL.AppendFormat("ReminderPlaySound = {0}, ", ConvertNullForSQL(appointment.ReminderPlaySound));
                 strSQL.AppendFormat("ReminderSet = {0}, ", ConvertNullForSQL(appointment.ReminderSet));
-                strSQL.AppendFormat("ReminderSoundFile = '{0}', ", ConvertNullForSQL(appointment.Remindersoundfile));
+                AppendTextParameter(strSQL, cmd, "ReminderSoundFile", appointment.Remindersoundfile);
                 strSQL.AppendFormat("ReplyTime = #{0}#, ", ConvertNullForSQL(appointment.ReplyTime.ToString(CultureInfo.InvariantCulture)));
-                strSQL.AppendFormat("RequiredAttendees = '{0}', ", ConvertNullForSQL(appointment.RequiredAttendees));
+                AppendTextParameter(strSQL, cmd, "RequiredAttendees", appointment.RequiredAttendees);
                 strSQL.AppendFormat("RecDayOfMonth = {0}, ", ConvertNullForSQL(appointment.RecDayOfMonth));
                 strSQL.AppendFormat("RecDayOfWeek = {0}, ", ConvertNullForSQL(appointment.RecDayOfWeek));
                 strSQL.AppendFormat("RecDuration = {0}, ", ConvertNullForSQL(appointment.RecDuration));
@@ -600,15 +605,17 @@ namespace OfficeCalendarDataLibrary{
                 strSQL.AppendFormat("RecStartDate = '{0}', ", ConvertNullForSQL(appointment.RecStartDate.ToString()));
                 strSQL.AppendFormat("RecStartTime = '{0}', ", ConvertNullForSQL(appointment.RecStartTime.ToString()));
                 strSQL.AppendFormat("LastModifiedGMT = #{0}# ", ConvertNullForSQL(System.DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
-                strSQL.AppendFormat("WHERE EntryID = '{0}'", ConvertNullForSQL(appointment.EntryID));
+                strSQL.Append("WHERE EntryID = ?");
+                cmd.Parameters.AddWithValue("@EntryID", appointment.EntryID ?? String.Empty);
             
                 LogStep("Update Tbl_Appointment WHERE EntryID = '" + ConvertNullForSQL(appointment.EntryID) + "'");
             
                 conn.Open();
-                OleDbCommand cmd = new OleDbCommand(strSQL.ToString(), conn);	//Update main
+                cmd.CommandText = strSQL.ToString();	//Update main
                 cmd.ExecuteNonQuery();
 
-                cmd = new OleDbCommand("DELETE FROM Tbl_AppointmentExceptions WHERE BaseEntryID = '" + ConvertNullForSQL(appointment.EntryID) + "'", conn);
+                cmd = new OleDbCommand("DELETE FROM Tbl_AppointmentExceptions WHERE BaseEntryID = ?", conn);
+                cmd.Parameters.AddWithValue("@BaseEntryID", appointment.EntryID ?? String.Empty);
                 cmd.ExecuteNonQuery();
                 conn.Close();
             }

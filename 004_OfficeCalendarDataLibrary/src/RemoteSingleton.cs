@@ -1076,10 +1076,14 @@ namespace OfficeCalendarDataLibrary
 			{
 				if(!CheckRegisterUser(username, first_name, last_name))
 				{
-					string strSQL = "INSERT INTO tbl_user " + "(UserName, First_Name, Last_Name, Pass, UserType, LastSyncGMT, RecordAddedGMT, FirstSyncGMT) " + "values " + "(" + "'" + username.Replace("'", "''") + "', " + "'" + first_name.Replace("'", "''") + "', " + "'" + last_name.Replace("'", "''") + "', " + "'" + encrypt(password).Replace("'", "''") + "', " + "" + 0 + ", " + "#" + Convert.ToDateTime(regDate).ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#, " + "#" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#, " + "#" + Convert.ToDateTime(regDate).ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#" + ")";
+					string strSQL = "INSERT INTO tbl_user " + "(UserName, First_Name, Last_Name, Pass, UserType, LastSyncGMT, RecordAddedGMT, FirstSyncGMT) " + "values " + "(?, ?, ?, ?, " + 0 + ", " + "#" + Convert.ToDateTime(regDate).ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#, " + "#" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#, " + "#" + Convert.ToDateTime(regDate).ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "#" + ")";
 
 					cnn.Open();
 					OleDbCommand cmd = new OleDbCommand(strSQL, cnn);
+					cmd.Parameters.AddWithValue("?", username);
+					cmd.Parameters.AddWithValue("?", first_name);
+					cmd.Parameters.AddWithValue("?", last_name);
+					cmd.Parameters.AddWithValue("?", encrypt(password));
 					cmd.ExecuteNonQuery();
 					isRegistered = true;
 
