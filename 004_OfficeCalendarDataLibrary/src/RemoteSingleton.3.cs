@@ -42,9 +42,7 @@ namespace OfficeCalendarDataLibrary
                 AppendTextParameter(strSql, myCommand, appointment.Contacts);
                 AppendTextParameter(strSql, myCommand, appointment.Categories);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.ConferenceServerAllowExternal));
-                int passwordStart = strSql.Length;
                 AppendTextParameter(strSql, myCommand, appointment.ConferenceServerPassword);
-                int passwordEnd = strSql.Length;
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.Duration));
                 AppendTextParameter(strSql, myCommand, appointment.EventAddress);
                 strSql.AppendFormat("{0}, ", ConvertNullForSQL(appointment.Importance));
@@ -84,7 +82,7 @@ namespace OfficeCalendarDataLibrary
                 strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
                 strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
                 
-                LogStep(strSql.ToString().Remove(passwordStart, passwordEnd - passwordStart).Insert(passwordStart, "'***', "));
+                LogStep(strSql.ToString());
                 myConnection.Open();
                 myCommand.CommandText = strSql.ToString();
                 myCommand.ExecuteNonQuery();
@@ -336,9 +334,7 @@ namespace OfficeCalendarDataLibrary
                         AppendTextParameter(strSql, DBCommand, tmp.Contacts);
                         AppendTextParameter(strSql, DBCommand, tmp.Categories);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ConferenceServerAllowExternal));
-                        int passwordStart = strSql.Length;
                         AppendTextParameter(strSql, DBCommand, tmp.ConferenceServerPassword);
-                        int passwordEnd = strSql.Length;
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.Duration));
                         AppendTextParameter(strSql, DBCommand, tmp.EventAddress);
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.Importance));
@@ -378,7 +374,7 @@ namespace OfficeCalendarDataLibrary
                         strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
                         strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
 
-                        LogStep(strSql.ToString().Remove(passwordStart, passwordEnd - passwordStart).Insert(passwordStart, "'***', "));
+                        LogStep(strSql.ToString());
                         DBCommand.CommandText = strSql.ToString();
                         DBCommand.ExecuteNonQuery();
                     }
