@@ -23,13 +23,13 @@ namespace OfficeCalendarInstallUtils
 
 			try
 			{
-				FileInfo filename = new FileInfo("c:\\ocalclient\\configclient.xml");
-				if (filename.Exists)
+				FileInfo configfile = new FileInfo("c:\\ocalclient\\configclient.xml");
+				if (configfile.Exists)
 				{
-					filename.Delete(); 
+					configfile.Delete(); 
 				}
 				
-				XmlTextWriter writer=new XmlTextWriter(filename.FullName,Encoding.UTF8);
+				XmlTextWriter writer=new XmlTextWriter(configfile.FullName,Encoding.UTF8);
 				writer.WriteStartDocument(); 
 				writer.WriteElementString("appSettings",Environment.MachineName + ",1802,15");
 				writer.Close();
@@ -39,11 +39,11 @@ namespace OfficeCalendarInstallUtils
 			}
 			try
 			{
-				FileInfo filename1 = new FileInfo(dotfilepath);
-				if (filename1.Exists)
+				FileInfo dotfile = new FileInfo(dotfilepath);
+				if (dotfile.Exists)
 				{
 					// Passing true overwrites any copy already in the target folder.
-					filename1.CopyTo("c:\\ocalclient\\Dotnetfx.exe",true); 
+					dotfile.CopyTo("c:\\ocalclient\\Dotnetfx.exe",true); 
 				}
 			}
 			catch
