@@ -86,12 +86,12 @@ namespace TeamOutlookCalendar
                // Create a new XmlSerializer instance with the type of the settings class
                xmlSerial = new XmlSerializer(typeof(AppSettings));
                // Create or open the xml file
-               StringBuilder defaultDirName = new StringBuilder(Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData));
-               defaultDirName.Append("\\OfficeCalendar\\settings\\user.config");
+               StringBuilder settingsPath = new StringBuilder(Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData));
+               settingsPath.Append("\\OfficeCalendar\\settings\\user.config");
                  
                // The settings folder must already exist, and false overwrites any earlier file
                // instead of appending to it.
-               sw = new StreamWriter(defaultDirName.ToString(), false);
+               sw = new StreamWriter(settingsPath.ToString(), false);
                // Serialize this instance into the xml file
                xmlSerial.Serialize(sw, this);
             }
@@ -117,10 +117,10 @@ namespace TeamOutlookCalendar
             // Create instances of XmlSerializer
             xmlSerial = new XmlSerializer(typeof(AppSettings));
             // Open the xml file
-            StringBuilder defaultDirName = new StringBuilder(Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData));
-            defaultDirName.Append("\\OfficeCalendar\\settings\\user.config");
+            StringBuilder settingsPath = new StringBuilder(Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData));
+            settingsPath.Append("\\OfficeCalendar\\settings\\user.config");
 
-            FileInfo fi = new FileInfo(defaultDirName.ToString());
+            FileInfo fi = new FileInfo(settingsPath.ToString());
             // Load the settings from file if it exists
             if (fi.Exists)
             {
