@@ -806,10 +806,10 @@ namespace OfficeCalendarServer
 
 		protected override void WndProc(ref System.Windows.Forms.Message m)
 		{
-			const int WM_HIDE = 0x011;
+			const int WM_QUERYENDSESSION = 0x011;
 			switch(m.Msg)
 			{
-				case(WM_HIDE):
+				case(WM_QUERYENDSESSION):
 					winclosing = true;
 					ServerSystemTray.WSNotifyIcon.Visible = false;
 					System.Windows.Forms.Application.Exit();
@@ -1025,10 +1025,8 @@ namespace OfficeCalendarServer
 			}
 		}
 		
-		public static int ConfigurePortString()
+		public static int ReadPortNumber()
 		{
-			int PortNo = 0;
-
 			string strFile;
 			strFile = Environment.SystemDirectory + @"\PortConfig.xml";
 
@@ -1036,9 +1034,7 @@ namespace OfficeCalendarServer
 			System.Xml.XPath.XPathNavigator nv = doc.CreateNavigator();
 			nv.MoveToRoot();
 
-			PortNo = System.Convert.ToInt32(nv.Value.Trim());
-
-			return PortNo;
+			return System.Convert.ToInt32(nv.Value.Trim());
 		}
 		
 		//Filling for DataGrid
@@ -1060,72 +1056,72 @@ namespace OfficeCalendarServer
 
 				((DataView) cm.List).AllowNew = false; 
 
-				DataGridTableStyle ts1 = new DataGridTableStyle();
+				DataGridTableStyle tableStyle = new DataGridTableStyle();
 
-				if (ts1.MappingName == "")
+				if (tableStyle.MappingName == "")
 				{
-					ts1.MappingName = ds.Tables[0].TableName;
+					tableStyle.MappingName = ds.Tables[0].TableName;
 				}
 
 				int i = 0; 
-				ts1.BackColor = Color.White;
-                ts1.AlternatingBackColor = Color.White;
+				tableStyle.BackColor = Color.White;
+                tableStyle.AlternatingBackColor = Color.White;
 
 				// User column.
-				DataGridTextBoxColumn col1 = new DataGridTextBoxColumn();
-				col1.HeaderText = "User";
-				col1.MappingName = "UserName";
-                col1.TextBox.BackColor = Color.White;
-                col1.Width = 96; 
-                col1.ReadOnly = true;
-				ts1.GridColumnStyles.Add(col1);
+				DataGridTextBoxColumn userColumn = new DataGridTextBoxColumn();
+				userColumn.HeaderText = "User";
+				userColumn.MappingName = "UserName";
+                userColumn.TextBox.BackColor = Color.White;
+                userColumn.Width = 96; 
+                userColumn.ReadOnly = true;
+				tableStyle.GridColumnStyles.Add(userColumn);
 				i ++; 
 
 
                 // Folder Type column
-                DataGridTextBoxColumn col3 = new DataGridTextBoxColumn();
-                col3.MappingName = "FolderType";
-                col3.HeaderText = "Folder Type";               
-                col3.Width = 65;       
-                col3.ReadOnly = true;         
-                col3.TextBox.BackColor = Color.White;
-                ts1.GridColumnStyles.Add(col3);
+                DataGridTextBoxColumn folderTypeColumn = new DataGridTextBoxColumn();
+                folderTypeColumn.MappingName = "FolderType";
+                folderTypeColumn.HeaderText = "Folder Type";               
+                folderTypeColumn.Width = 65;       
+                folderTypeColumn.ReadOnly = true;         
+                folderTypeColumn.TextBox.BackColor = Color.White;
+                tableStyle.GridColumnStyles.Add(folderTypeColumn);
                 i++; 
 
 				// Read Right column
-				MyDataGridBoolColumn col2 = new MyDataGridBoolColumn(i);
-				col2.MappingName = "ReadRight";
-				col2.HeaderText = "Read";
-                col2.AllowNull = false;
-				col2.Width = 40;
-				col2.BoolValueChanged += new BoolValueChangedEventHandler(HandleBoolChanges);
-				ts1.GridColumnStyles.Add(col2);
+				MyDataGridBoolColumn readColumn = new MyDataGridBoolColumn(i);
+				readColumn.MappingName = "ReadRight";
+				readColumn.HeaderText = "Read";
+                readColumn.AllowNull = false;
+				readColumn.Width = 40;
+				readColumn.BoolValueChanged += new BoolValueChangedEventHandler(HandleBoolChanges);
+				tableStyle.GridColumnStyles.Add(readColumn);
 				i ++;
 
                 // Write Right column
-                MyDataGridBoolColumn col4 = new MyDataGridBoolColumn(i);                
-                col4.MappingName = "WriteRight";
-                col4.HeaderText = "Write";
-                col4.AllowNull = false;
-                col4.Width = 40;
-                col4.BoolValueChanged += new BoolValueChangedEventHandler(HandleBoolChanges);
-                ts1.GridColumnStyles.Add(col4);
+                MyDataGridBoolColumn writeColumn = new MyDataGridBoolColumn(i);                
+                writeColumn.MappingName = "WriteRight";
+                writeColumn.HeaderText = "Write";
+                writeColumn.AllowNull = false;
+                writeColumn.Width = 40;
+                writeColumn.BoolValueChanged += new BoolValueChangedEventHandler(HandleBoolChanges);
+                tableStyle.GridColumnStyles.Add(writeColumn);
                 i ++; 
 
                 // Delete Right column
-                MyDataGridBoolColumn col5 = new MyDataGridBoolColumn(i);                
-                col5.MappingName = "DeleteRight";
-                col5.HeaderText = "Delete";
-                col5.AllowNull = false;
-                col5.Width = 40;
-                col5.BoolValueChanged += new BoolValueChangedEventHandler(HandleBoolChanges);
-                ts1.GridColumnStyles.Add(col5);
+                MyDataGridBoolColumn deleteColumn = new MyDataGridBoolColumn(i);                
+                deleteColumn.MappingName = "DeleteRight";
+                deleteColumn.HeaderText = "Delete";
+                deleteColumn.AllowNull = false;
+                deleteColumn.Width = 40;
+                deleteColumn.BoolValueChanged += new BoolValueChangedEventHandler(HandleBoolChanges);
+                tableStyle.GridColumnStyles.Add(deleteColumn);
                 i ++; 
 
-				ts1.RowHeadersVisible = false;
-				ts1.AllowSorting = false;
+				tableStyle.RowHeadersVisible = false;
+				tableStyle.AllowSorting = false;
 
-				GrdUser.TableStyles.Add(ts1);
+				GrdUser.TableStyles.Add(tableStyle);
 
 			} 
 			catch(Exception e)
@@ -1160,10 +1156,10 @@ namespace OfficeCalendarServer
 			{
 				string machinename = "";
 				int	 portNo = 0;
-				portNo = ConfigurePortString();
+				portNo = ReadPortNumber();
 				machinename = System.Environment.MachineName;				
 				ChannelServices.RegisterChannel(channel = new TcpChannel(portNo));
-				RemoteServer obj = new RemoteServer();
+				new RemoteServer();
 				Server = (RemoteSingleton)Activator.GetObject(typeof(OfficeCalendarDataLibrary.RemoteSingleton),"tcp://"+machinename+":"+portNo+"/OfficeCalendarServer");
 				FillListView();
 				LstViewUser.Focus();
@@ -1192,10 +1188,10 @@ namespace OfficeCalendarServer
 		{
 			string machinename	= "";
 			int	 portNo = 0;
-			portNo = ConfigurePortString();
+			portNo = ReadPortNumber();
 			machinename = System.Environment.MachineName;	
-			ChannelServices.RegisterChannel(channel = new TcpChannel(ConfigurePortString()));
-			RemoteServer obj = new RemoteServer();
+			ChannelServices.RegisterChannel(channel = new TcpChannel(ReadPortNumber()));
+			new RemoteServer();
 			Server = (RemoteSingleton)Activator.GetObject(typeof(OfficeCalendarDataLibrary.RemoteSingleton),"tcp://"+machinename+":"+portNo+"/OfficeCalendarServer");						
 		}
 
@@ -1233,15 +1229,15 @@ namespace OfficeCalendarServer
 				LstViewUser.Columns.Clear();
 				LstViewUser.Items.Clear();
 				listusers = Server.GetAllUserList();
-				ColumnHeader h1 = new ColumnHeader();
-				ColumnHeader h2 = new ColumnHeader();
-				h1.Text = "User ID";
-				h2.Text = "Name";
-				h2.Width = 125;
-				h1.Width = 125;
+				ColumnHeader userIdHeader = new ColumnHeader();
+				ColumnHeader nameHeader = new ColumnHeader();
+				userIdHeader.Text = "User ID";
+				nameHeader.Text = "Name";
+				nameHeader.Width = 125;
+				userIdHeader.Width = 125;
 			
-				LstViewUser.Columns.Add(h1);
-				LstViewUser.Columns.Add(h2);
+				LstViewUser.Columns.Add(userIdHeader);
+				LstViewUser.Columns.Add(nameHeader);
 
 				ListViewItem item;
 				
@@ -1258,7 +1254,7 @@ namespace OfficeCalendarServer
 			}			
 		}
 		
-        //checking the date inputed
+        //checking the value is a number
 		public static bool IsNumeric(object value)
 		{
 			try
@@ -1276,28 +1272,28 @@ namespace OfficeCalendarServer
 
 		private void BtnDelete_Click(object sender, System.EventArgs e)
 		{
-			string Strvalue = "";
+			string username = "";
 			int itemindex = 0;
 			
 			try
 			{
 				if(LstViewUser.Items.Count > 0)
 				{
-					Strvalue = LstViewUser.Items[LstViewUser.FocusedItem.Index].Text;
+					username = LstViewUser.Items[LstViewUser.FocusedItem.Index].Text;
 					itemindex = LstViewUser.FocusedItem.Index;
-					if(Strvalue != null)
+					if(username != null)
 					{
 						LstViewUser.Items[LstViewUser.Items.Count-1].Selected = true;
 						LstViewUser.EnsureVisible(LstViewUser.Items.Count - 1);
-						Strvalue = LstViewUser.Items[LstViewUser.FocusedItem.Index].Text;
+						username = LstViewUser.Items[LstViewUser.FocusedItem.Index].Text;
 											
-						DialogResult result = 0;		//Declaring object result whose value is 0
+						DialogResult result = DialogResult.None;
 						result = MessageBox.Show("Are you sure want to delete the selected user.Confirming the same will delete the user permanently from the database.",Application.ProductName,MessageBoxButtons.YesNo,MessageBoxIcon.Question);
 
 						if(result == DialogResult.Yes)
 						{
 							//To mark the user as deleted from the database
-							Server.MarkDeleteUser(Strvalue);
+							Server.MarkDeleteUser(username);
 							FillListView();						
 
 							if(itemindex != 0)
@@ -1385,15 +1381,15 @@ namespace OfficeCalendarServer
 		{
 			try
 			{
-				string Strvalue = "";
+				string username = "";
 				try
 				{
 					if(LstViewUser.Items.Count > 0)
 					{
-						Strvalue = LstViewUser.Items[LstViewUser.FocusedItem.Index].Text;
-						if(Strvalue != null)
+						username = LstViewUser.Items[LstViewUser.FocusedItem.Index].Text;
+						if(username != null)
 						{
-							modifyprofile(Strvalue); 
+							modifyprofile(username); 
 						}
 					}
 					else
@@ -1475,9 +1471,6 @@ namespace OfficeCalendarServer
 		
 		private void HandleBoolChanges(object sender, BoolValueChangedEventArgs e)
 		{
-			string s = string.Format("Bool Changes: row {0}, col {1}   value {2}",
-				e.Row, e.Column, e.BoolValue);
-
 			long UserId			= 0;
 			long OtherUserId	= 0;
             string FolderType = "";
