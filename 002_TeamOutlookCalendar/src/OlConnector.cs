@@ -778,39 +778,38 @@ namespace TeamOutlookCalendar
 							// Exceptions are walked 1-based. Each one becomes a child record whose
 							// RecStartDate holds the occurrence's original start, which is the key
 							// the writers later pass to GetOccurrence.
-							for (int i2 =1; i2 <= exceptionCount; i2++)
+							for (int exceptionIndex =1; exceptionIndex <= exceptionCount; exceptionIndex++)
 							{
-								Outlook.Exception oException = objRecurrence.Exceptions.Item(i2);
+								Outlook.Exception oException = objRecurrence.Exceptions.Item(exceptionIndex);
 								// A deleted occurrence keeps no item data; the record only carries
 								// RecOccurrences = -1 as a delete marker and the original start.
-								bool deleted = oException.Deleted;
-								if (deleted)
+								if (oException.Deleted)
 								{
-									ClsAppointment ex1  = new ClsAppointment();
-									ex1.RecOccurrences = -1;
+									ClsAppointment deletedOccurrence  = new ClsAppointment();
+									deletedOccurrence.RecOccurrences = -1;
 									// The original date is combined with the master's start time
 									// by formatting each part and parsing the result back. For an
 									// occurrence originally on some day and a series that starts
 									// at 09:30, the marker's RecStartDate is that day at 09:30.
-									ex1.RecStartDate = Convert.ToDateTime (oException.OriginalDate.ToString("d") + " " + oAppointment.Start.ToString("T"));
-									appointment.AddException(ex1);
-									ex1 = null;
+									deletedOccurrence.RecStartDate = Convert.ToDateTime (oException.OriginalDate.ToString("d") + " " + oAppointment.Start.ToString("T"));
+									appointment.AddException(deletedOccurrence);
+									deletedOccurrence = null;
 								}
 								else
 								{
 									// A changed occurrence is converted in full by
 									// BuildAppointment, which rebinds Sfapp to the exception item;
 									// the master's wrapper fields were already read above.
-									Outlook.AppointmentItem oAppointment2 = oException.AppointmentItem;
-									ClsAppointment ex = BuildAppointment(ref oAppointment2);
+									Outlook.AppointmentItem oOccurrenceItem = oException.AppointmentItem;
+									ClsAppointment changedOccurrence = BuildAppointment(ref oOccurrenceItem);
 									// The original date is formatted with "G" and parsed back,
 									// which keeps the date and time to whole seconds;
 									// RecOccurrences = 0 then marks this record as a modified
 									// occurrence for the writers.
-									ex.RecStartDate = Convert.ToDateTime(oException.OriginalDate.ToString("G"));
-									ex.RecOccurrences = 0;
-									appointment.AddException(ex);
-									ex = null;
+									changedOccurrence.RecStartDate = Convert.ToDateTime(oException.OriginalDate.ToString("G"));
+									changedOccurrence.RecOccurrences = 0;
+									appointment.AddException(changedOccurrence);
+									changedOccurrence = null;
 								}
 							}
 							// Pattern fields are copied after the exceptions, so the master's
@@ -980,26 +979,25 @@ namespace TeamOutlookCalendar
 							// Exceptions are gathered with the same markers as the owner reader:
 							// -1 with a rebuilt original start for deleted occurrences, 0 with a
 							// full record for changed ones.
-							for (int i2 =1; i2 <= exceptionCount; i2++)
+							for (int exceptionIndex =1; exceptionIndex <= exceptionCount; exceptionIndex++)
 							{
-								Outlook.Exception oException = objRecurrence.Exceptions.Item(i2);
-								bool deleted = oException.Deleted;
-								if (deleted)
+								Outlook.Exception oException = objRecurrence.Exceptions.Item(exceptionIndex);
+								if (oException.Deleted)
 								{
-									ClsAppointment ex1  = new ClsAppointment();
-									ex1.RecOccurrences = -1;
-									ex1.RecStartDate = Convert.ToDateTime (oException.OriginalDate.ToString("d") + " " + oAppointment.Start.ToString("T"));
-									appointment.AddException(ex1);
-									ex1 = null;
+									ClsAppointment deletedOccurrence  = new ClsAppointment();
+									deletedOccurrence.RecOccurrences = -1;
+									deletedOccurrence.RecStartDate = Convert.ToDateTime (oException.OriginalDate.ToString("d") + " " + oAppointment.Start.ToString("T"));
+									appointment.AddException(deletedOccurrence);
+									deletedOccurrence = null;
 								}
 								else
 								{
-									Outlook.AppointmentItem oAppointment2 = oException.AppointmentItem;
-									ClsAppointment ex = BuildAppointment(ref oAppointment2);
-									ex.RecStartDate = Convert.ToDateTime(oException.OriginalDate.ToString("G"));
-									ex.RecOccurrences = 0;
-									appointment.AddException(ex);
-									ex = null;
+									Outlook.AppointmentItem oOccurrenceItem = oException.AppointmentItem;
+									ClsAppointment changedOccurrence = BuildAppointment(ref oOccurrenceItem);
+									changedOccurrence.RecStartDate = Convert.ToDateTime(oException.OriginalDate.ToString("G"));
+									changedOccurrence.RecOccurrences = 0;
+									appointment.AddException(changedOccurrence);
+									changedOccurrence = null;
 								}
 							}
 							// Pattern fields are copied after the exception loop, leaving the real
@@ -1646,10 +1644,10 @@ namespace TeamOutlookCalendar
 				// Interval is written only for types 0 to 3 (daily, weekly, monthly and
 				// monthly-nth), and only when non-zero, so a zero in the record leaves the
 				// pattern's own default.
-				if (appointment.RecReocurrenceType == 0 ||  //Daily
-					appointment.RecReocurrenceType == 1 ||
-					appointment.RecReocurrenceType == 2 ||  // Monthly
-					appointment.RecReocurrenceType == 3)
+				if (appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursDaily ||
+					appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursWeekly ||
+					appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthly ||
+					appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthNth)
 				{
 					if (appointment.RecInterval != 0)
 					{
@@ -1657,20 +1655,20 @@ namespace TeamOutlookCalendar
 					}
 				}
 				// Day of month applies to the monthly (2) and yearly (5) types.
-				if (appointment.RecReocurrenceType == 2 ||  // DayOfMonth
-					appointment.RecReocurrenceType == 5)
+				if (appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthly ||  // DayOfMonth
+					appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearly)
 				{
 					objRecurrence.DayOfMonth = appointment.RecDayOfMonth;
 				}
 				// Instance is only meaningful for the nth-style types, 3 and 6.
-				if (appointment.RecReocurrenceType == 3 ||
-					appointment.RecReocurrenceType == 6)
+				if (appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthNth ||
+					appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearNth)
 				{
 					objRecurrence.Instance = appointment.RecInstance;
 				}
 				// Month of year is set only for the yearly types, 5 and 6.
-				if (appointment.RecReocurrenceType == 5 ||
-					appointment.RecReocurrenceType == 6)
+				if (appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearly ||
+					appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearNth)
 				{
 					objRecurrence.MonthOfYear = appointment.RecMonthOfYear;
 				}
@@ -1680,37 +1678,37 @@ namespace TeamOutlookCalendar
 				// so when bit 64 is present it replaces whatever mask the pattern held. The
 				// record's RecDayOfWeek is decremented as it goes, so after this call the caller's
 				// object no longer holds the original mask.
-				if (appointment.RecDayOfWeek >= 64)
+				if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olSaturday)
 				{
 					objRecurrence.DayOfWeekMask = OlDaysOfWeek.olSaturday;
-					appointment.RecDayOfWeek -= 64;
+					appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olSaturday;
 				}
-				if (appointment.RecDayOfWeek >= 32)
+				if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olFriday)
 				{
 					objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olFriday;
-					appointment.RecDayOfWeek -= 32;
+					appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olFriday;
 				}
-				if (appointment.RecDayOfWeek >= 16)
+				if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olThursday)
 				{
 					objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olThursday;
-					appointment.RecDayOfWeek -= 16;
+					appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olThursday;
 				}
-				if (appointment.RecDayOfWeek >= 8)
+				if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olWednesday)
 				{
 					objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask |  OlDaysOfWeek.olWednesday;
-					appointment.RecDayOfWeek -= 8;
+					appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olWednesday;
 				}
-				if (appointment.RecDayOfWeek >= 4)
+				if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olTuesday)
 				{
 					objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask |  OlDaysOfWeek.olTuesday;
-					appointment.RecDayOfWeek -= 4;
+					appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olTuesday;
 				}
-				if (appointment.RecDayOfWeek >= 2)
+				if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olMonday)
 				{
 					objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olMonday;
-					appointment.RecDayOfWeek -= 2;
+					appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olMonday;
 				}
-				if (appointment.RecDayOfWeek >= 1)
+				if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olSunday)
 				{
 					objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olSunday;
 				}
@@ -2071,64 +2069,64 @@ namespace TeamOutlookCalendar
 				{
 					Outlook.RecurrencePattern objRecurrence  = oAppointmentItem.GetRecurrencePattern();
 					objRecurrence.RecurrenceType = (Outlook.OlRecurrenceType) appointment.RecReocurrenceType;
-					if (appointment.RecReocurrenceType == 0 ||  //Daily
-						appointment.RecReocurrenceType == 1 ||
-						appointment.RecReocurrenceType == 2 ||  // Monthly
-						appointment.RecReocurrenceType == 3)
+					if (appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursDaily ||
+						appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursWeekly ||
+						appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthly ||
+						appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthNth)
 					{
 						if (appointment.RecInterval != 0)
 						{
 							objRecurrence.Interval = appointment.RecInterval; 
 						}
 					}
-					if (appointment.RecReocurrenceType == 2 ||  // DayOfMonth
-						appointment.RecReocurrenceType == 5)
+					if (appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthly ||  // DayOfMonth
+						appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearly)
 					{
 						objRecurrence.DayOfMonth = appointment.RecDayOfMonth;
 					}
-					if (appointment.RecReocurrenceType == 3 ||
-						appointment.RecReocurrenceType == 6)
+					if (appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthNth ||
+						appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearNth)
 					{
 						objRecurrence.Instance = appointment.RecInstance;
 					}
-					if (appointment.RecReocurrenceType == 5 ||
-						appointment.RecReocurrenceType == 6)
+					if (appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearly ||
+						appointment.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearNth)
 					{
 						objRecurrence.MonthOfYear = appointment.RecMonthOfYear;
 					}
 					// Same top-down bit decoding as in the owner writer; it also decrements the
 					// record's RecDayOfWeek in place.
-					if (appointment.RecDayOfWeek >= 64)
+					if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olSaturday)
 					{
 						objRecurrence.DayOfWeekMask = OlDaysOfWeek.olSaturday;
-						appointment.RecDayOfWeek -= 64;
+						appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olSaturday;
 					}
-					if (appointment.RecDayOfWeek >= 32)
+					if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olFriday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olFriday;
-						appointment.RecDayOfWeek -= 32;
+						appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olFriday;
 					}
-					if (appointment.RecDayOfWeek >= 16)
+					if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olThursday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olThursday;
-						appointment.RecDayOfWeek -= 16;
+						appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olThursday;
 					}
-					if (appointment.RecDayOfWeek >= 8)
+					if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olWednesday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask |  OlDaysOfWeek.olWednesday;
-						appointment.RecDayOfWeek -= 8;
+						appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olWednesday;
 					}
-					if (appointment.RecDayOfWeek >= 4)
+					if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olTuesday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask |  OlDaysOfWeek.olTuesday;
-						appointment.RecDayOfWeek -= 4;
+						appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olTuesday;
 					}
-					if (appointment.RecDayOfWeek >= 2)
+					if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olMonday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olMonday;
-						appointment.RecDayOfWeek -= 2;
+						appointment.RecDayOfWeek -= (int)OlDaysOfWeek.olMonday;
 					}
-					if (appointment.RecDayOfWeek >= 1)
+					if (appointment.RecDayOfWeek >= (int)OlDaysOfWeek.olSunday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olSunday;
 					}
@@ -2186,7 +2184,7 @@ namespace TeamOutlookCalendar
 		/// </summary>
 		internal  string AddUserTaskItem(ClsTask TaskItem, string FolderName)
 		{
-			if (TaskItem.Sensitivity != 2) 
+			if (TaskItem.Sensitivity != (int)OlSensitivity.olPrivate) 
 			{
 				Outlook.TaskItem oTask = (Outlook.TaskItem) oApp.CreateItem(Outlook.OlItemType.olTaskItem);
 				// The subfolder is found by display name under the default tasks folder.
@@ -2202,8 +2200,7 @@ namespace TeamOutlookCalendar
 				oTask.DateCompleted =   TaskItem.DateCompleted;
 				oTask.DueDate =   TaskItem.Duedate;
 				oTask.Importance = (OlImportance) TaskItem.Importance; 
-				oTask.
-					Mileage =   TaskItem.Mileage;
+				oTask.Mileage = TaskItem.Mileage;
 				oTask.Owner =   TaskItem.Owner;
 				oTask.PercentComplete =   TaskItem.PercentComplete;
 				oTask.SchedulePlusPriority =   TaskItem.Priority;
@@ -2527,65 +2524,65 @@ namespace TeamOutlookCalendar
 					// As in the add methods, the stored number is cast straight back to the
 					// recurrence type and the type-specific fields below follow the same rules.
 					objRecurrence.RecurrenceType = (Outlook.OlRecurrenceType) AppointmentItem.RecReocurrenceType;
-					if (AppointmentItem.RecReocurrenceType == 0 ||  //Daily
-						AppointmentItem.RecReocurrenceType == 1 ||
-						AppointmentItem.RecReocurrenceType == 2 ||  // Monthly
-						AppointmentItem.RecReocurrenceType == 3)
+					if (AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursDaily ||
+						AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursWeekly ||
+						AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthly ||
+						AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthNth)
 					{
 						if (AppointmentItem.RecInterval != 0)
 						{
 							objRecurrence.Interval = AppointmentItem.RecInterval; 
 						}
 					}
-					if (AppointmentItem.RecReocurrenceType == 2 ||  // DayOfMonth
-						AppointmentItem.RecReocurrenceType == 5)
+					if (AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthly ||  // DayOfMonth
+						AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearly)
 					{
 						objRecurrence.DayOfMonth = AppointmentItem.RecDayOfMonth;
 					}
-					if (AppointmentItem.RecReocurrenceType == 3 ||
-						AppointmentItem.RecReocurrenceType == 6)
+					if (AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthNth ||
+						AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearNth)
 					{
 						objRecurrence.Instance = AppointmentItem.RecInstance;
 					}
-					if (AppointmentItem.RecReocurrenceType == 5 ||
-						AppointmentItem.RecReocurrenceType == 6)
+					if (AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearly ||
+						AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearNth)
 					{
 						objRecurrence.MonthOfYear = AppointmentItem.RecMonthOfYear;
 					}
 					// Same top-down bit decoding as the add methods; the record's RecDayOfWeek is
 					// consumed, so a second update with the same object would decode a smaller
 					// mask.
-					if (AppointmentItem.RecDayOfWeek >= 64)
+					if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olSaturday)
 					{
 						objRecurrence.DayOfWeekMask = OlDaysOfWeek.olSaturday;
-						AppointmentItem.RecDayOfWeek -= 64;
+						AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olSaturday;
 					}
-					if (AppointmentItem.RecDayOfWeek >= 32)
+					if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olFriday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olFriday;
-						AppointmentItem.RecDayOfWeek -= 32;
+						AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olFriday;
 					}
-					if (AppointmentItem.RecDayOfWeek >= 16)
+					if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olThursday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olThursday;
-						AppointmentItem.RecDayOfWeek -= 16;
+						AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olThursday;
 					}
-					if (AppointmentItem.RecDayOfWeek >= 8)
+					if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olWednesday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask |  OlDaysOfWeek.olWednesday;
-						AppointmentItem.RecDayOfWeek -= 8;
+						AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olWednesday;
 					}
-					if (AppointmentItem.RecDayOfWeek >= 4)
+					if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olTuesday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask |  OlDaysOfWeek.olTuesday;
-						AppointmentItem.RecDayOfWeek -= 4;
+						AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olTuesday;
 					}
-					if (AppointmentItem.RecDayOfWeek >= 2)
+					if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olMonday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olMonday;
-						AppointmentItem.RecDayOfWeek -= 2;
+						AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olMonday;
 					}
-					if (AppointmentItem.RecDayOfWeek >= 1)
+					if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olSunday)
 					{
 						objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olSunday;
 					}
@@ -2907,64 +2904,64 @@ namespace TeamOutlookCalendar
 					{
 						Outlook.RecurrencePattern objRecurrence  = oAppointmentItem.GetRecurrencePattern();
 						objRecurrence.RecurrenceType = (Outlook.OlRecurrenceType) AppointmentItem.RecReocurrenceType;
-						if (AppointmentItem.RecReocurrenceType == 0 ||  //Daily
-							AppointmentItem.RecReocurrenceType == 1 ||
-							AppointmentItem.RecReocurrenceType == 2 ||  // Monthly
-							AppointmentItem.RecReocurrenceType == 3)
+						if (AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursDaily ||
+							AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursWeekly ||
+							AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthly ||
+							AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthNth)
 						{
 							if (AppointmentItem.RecInterval != 0)
 							{
 								objRecurrence.Interval = AppointmentItem.RecInterval; 
 							}
 						}
-						if (AppointmentItem.RecReocurrenceType == 2 ||  // DayOfMonth
-							AppointmentItem.RecReocurrenceType == 5)
+						if (AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthly ||  // DayOfMonth
+							AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearly)
 						{
 							objRecurrence.DayOfMonth = AppointmentItem.RecDayOfMonth;
 						}
-						if (AppointmentItem.RecReocurrenceType == 3 ||
-							AppointmentItem.RecReocurrenceType == 6)
+						if (AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursMonthNth ||
+							AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearNth)
 						{
 							objRecurrence.Instance = AppointmentItem.RecInstance;
 						}
-						if (AppointmentItem.RecReocurrenceType == 5 ||
-							AppointmentItem.RecReocurrenceType == 6)
+						if (AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearly ||
+							AppointmentItem.RecReocurrenceType == (int)OlRecurrenceType.olRecursYearNth)
 						{
 							objRecurrence.MonthOfYear = AppointmentItem.RecMonthOfYear;
 						}
 						// Same bit decoding as the other writers; it also consumes the record's
 						// RecDayOfWeek.
-						if (AppointmentItem.RecDayOfWeek >= 64)
+						if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olSaturday)
 						{
 							objRecurrence.DayOfWeekMask = OlDaysOfWeek.olSaturday;
-							AppointmentItem.RecDayOfWeek -= 64;
+							AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olSaturday;
 						}
-						if (AppointmentItem.RecDayOfWeek >= 32)
+						if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olFriday)
 						{
 							objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olFriday;
-							AppointmentItem.RecDayOfWeek -= 32;
+							AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olFriday;
 						}
-						if (AppointmentItem.RecDayOfWeek >= 16)
+						if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olThursday)
 						{
 							objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olThursday;
-							AppointmentItem.RecDayOfWeek -= 16;
+							AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olThursday;
 						}
-						if (AppointmentItem.RecDayOfWeek >= 8)
+						if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olWednesday)
 						{
 							objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask |  OlDaysOfWeek.olWednesday;
-							AppointmentItem.RecDayOfWeek -= 8;
+							AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olWednesday;
 						}
-						if (AppointmentItem.RecDayOfWeek >= 4)
+						if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olTuesday)
 						{
 							objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask |  OlDaysOfWeek.olTuesday;
-							AppointmentItem.RecDayOfWeek -= 4;
+							AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olTuesday;
 						}
-						if (AppointmentItem.RecDayOfWeek >= 2)
+						if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olMonday)
 						{
 							objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olMonday;
-							AppointmentItem.RecDayOfWeek -= 2;
+							AppointmentItem.RecDayOfWeek -= (int)OlDaysOfWeek.olMonday;
 						}
-						if (AppointmentItem.RecDayOfWeek >= 1)
+						if (AppointmentItem.RecDayOfWeek >= (int)OlDaysOfWeek.olSunday)
 						{
 							objRecurrence.DayOfWeekMask = objRecurrence.DayOfWeekMask | OlDaysOfWeek.olSunday;
 						}
@@ -2992,7 +2989,7 @@ namespace TeamOutlookCalendar
 		/// </summary>
 		internal void UpdateUserTask(ClsTask TaskItem)
 		{
-			if (TaskItem.Sensitivity != 2) 
+			if (TaskItem.Sensitivity != (int)OlSensitivity.olPrivate) 
 			{
 				Outlook.TaskItem oTask = (Outlook.TaskItem) oNameSpace.GetItemFromID(TaskItem.EntryID, taskFolder.StoreID);
 				if (oTask != null )
@@ -3007,8 +3004,7 @@ namespace TeamOutlookCalendar
 					oTask.DateCompleted =   TaskItem.DateCompleted;
 					oTask.DueDate =   TaskItem.Duedate;
 					oTask.Importance = (OlImportance) TaskItem.Importance; 
-					oTask.
-						Mileage =   TaskItem.Mileage;
+					oTask.Mileage = TaskItem.Mileage;
 					oTask.Owner =   TaskItem.Owner;
 					oTask.PercentComplete =   TaskItem.PercentComplete;
 					oTask.SchedulePlusPriority =   TaskItem.Priority;
@@ -3085,10 +3081,9 @@ namespace TeamOutlookCalendar
 			{
 				// Items are removed from the last index down so that the indexes still to be
 				// removed stay valid; with three items the loop removes 3, 2, then 1.
-				int x = groupCalendarFolder.Items.Count;
-				for (int y = x; y >= 1; y--)
+				for (int itemIndex = groupCalendarFolder.Items.Count; itemIndex >= 1; itemIndex--)
 				{
-					groupCalendarFolder.Items.Remove(y);
+					groupCalendarFolder.Items.Remove(itemIndex);
 				}
 			}
 			catch (System.NullReferenceException)
@@ -3119,17 +3114,17 @@ namespace TeamOutlookCalendar
 			}
 			// Colleagues are processed in list order, each from the calendar subfolder named in
 			// FolderName.
-			foreach (ClsUser newUser in UserList)
+			foreach (ClsUser user in UserList)
 			{
 				// Colleagues without calendar read access contribute nothing to the group
 				// calendar.
-				if (newUser.CanReadCalendar)
+				if (user.CanReadCalendar)
 				{
 					// Any failure for one colleague, such as a missing subfolder, stops only that
 					// colleague's copying and moves on to the next.
 					try
 					{
-						MAPIFolder userCalFolder = calendarFolder.Folders.Item(newUser.FolderName);
+						MAPIFolder userCalFolder = calendarFolder.Folders.Item(user.FolderName);
 						if (userCalFolder != null)
 						{
 							// Colleague calendars are not limited to the date window; every
@@ -3140,7 +3135,7 @@ namespace TeamOutlookCalendar
 							{
 								Outlook.AppointmentItem targetApp =  (Outlook.AppointmentItem)AppointmentItemCollection.Item(i);
 								oAppointment = (Outlook.AppointmentItem) targetApp.Copy();
-								oAppointment.Subject = "[" + newUser.FolderName + "] " + oAppointment.Subject;
+								oAppointment.Subject = "[" + user.FolderName + "] " + oAppointment.Subject;
 								oAppointment.Move(groupCalendarFolder);
 								oAppointment = null;
 							}
