@@ -12,7 +12,7 @@ using Outlook;
 using TeamOutlookCalendar;
 using Xunit;
 
-// The client's jobs C1-C6, each user with its own application data folder (so its own Outlook
+// The client's jobs, each user with its own application data folder (so its own Outlook
 // stand-in store and user.config), against a fresh database served over remoting on loopback.
 public class ClientTests : IDisposable
 {
@@ -119,7 +119,7 @@ public class ClientTests : IDisposable
 	}
 
 	[Fact]
-	public void C1_SignInIsAskedForSavedAndChecked()
+	public void SignInIsAskedForSavedAndChecked()
 	{
 		Client anna = new Client(remote, "anna", "secret");
 		Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "OfficeCalendar", "settings"));
@@ -154,7 +154,7 @@ public class ClientTests : IDisposable
 	}
 
 	[Fact]
-	public void C2_OwnItemsArePublishedAndOutlookDeletionsRemovedFromTheServer()
+	public void OwnItemsArePublishedAndOutlookDeletionsRemovedFromTheServer()
 	{
 		Client anna = new Client(remote, "anna", "secret");
 		long annaId = server.GetDBUserID("anna");
@@ -191,7 +191,7 @@ public class ClientTests : IDisposable
 	}
 
 	[Fact]
-	public void C3_ColleagueFoldersHoldTheirItemsUntilTheRightOrTheColleagueGoes()
+	public void ColleagueFoldersHoldTheirItemsUntilTheRightOrTheColleagueGoes()
 	{
 		BenWithItems();
 		Client anna = new Client(remote, "anna", "secret");
@@ -213,7 +213,7 @@ public class ClientTests : IDisposable
 	}
 
 	[Fact]
-	public void C4_EditsAndDeletionsInAColleagueFolderGoBackToTheColleague()
+	public void EditsAndDeletionsInAColleagueFolderGoBackToTheColleague()
 	{
 		Client ben = BenWithItems();
 		Client anna = new Client(remote, "anna", "secret");
@@ -240,7 +240,7 @@ public class ClientTests : IDisposable
 	}
 
 	[Fact]
-	public void C3_C4_C5_AColleaguesSeriesKeepsItsPatternAndExceptionsBothWays()
+	public void AColleaguesSeriesKeepsItsPatternAndExceptionsBothWays()
 	{
 		Client anna = new Client(remote, "anna", "secret");
 		AppointmentItem standup = (AppointmentItem)Add(anna.Folder(OlDefaultFolders.olFolderCalendar), OlItemType.olAppointmentItem, "Standup");
@@ -272,7 +272,7 @@ public class ClientTests : IDisposable
 	}
 
 	[Fact]
-	public void C5_GroupCalendarHoldsOwnAndColleagueAppointments()
+	public void GroupCalendarHoldsOwnAndColleagueAppointments()
 	{
 		BenWithItems();
 		Client anna = new Client(remote, "anna", "secret");
@@ -282,7 +282,7 @@ public class ClientTests : IDisposable
 	}
 
 	[Fact]
-	public void C6_LaterPassesKeepFoldersCurrentWithoutDuplicates()
+	public void LaterPassesKeepFoldersCurrentWithoutDuplicates()
 	{
 		Client ben = BenWithItems();
 		Client anna = new Client(remote, "anna", "secret");

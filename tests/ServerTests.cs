@@ -12,7 +12,7 @@ using OfficeCalendarDataLibrary;
 using OfficeCalendarServer;
 using Xunit;
 
-// The server console's jobs S1-S9 and S11, clicked through FrmServerComponent as ServerSystemTray
+// The server console's jobs, clicked through FrmServerComponent as ServerSystemTray
 // starts it, on port 18031 over a fresh database. The console serves the well-known singleton
 // RemoteSingleton, which reads /ConfigServer.xml once per process, so each test makes its fresh
 // database at the one path of the run. The dialogs and MessageBoxes that a job opens run their own
@@ -54,7 +54,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S1_StartRegistersTheDemoWritesEmptySettingsAndListsUsers()
+	public void StartRegistersTheDemoWritesEmptySettingsAndListsUsers()
 	{
 		File.WriteAllText("/PortConfig.xml", "<?xml version=\"1.0\"?><Port></Port>");
 		Start();
@@ -77,7 +77,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S1_InvalidLicenceShowsTheKeycodePanelAndStops_S9_ItsEnterTakesTheStoredCode()
+	public void InvalidLicenceShowsTheKeycodePanelAndStopsAndItsEnterTakesTheStoredCode()
 	{
 		Start();
 		string code = StoredCode();
@@ -101,7 +101,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S1_KeycodePanelShowsTheStoredCodeThatFailsTheCheck()
+	public void KeycodePanelShowsTheStoredCodeThatFailsTheCheck()
 	{
 		Start();
 		string shortened = StoredCode().Substring(0, 14);
@@ -115,7 +115,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S2_LoginPanelLetsOnlyAnAdminIn()
+	public void LoginPanelLetsOnlyAnAdminIn()
 	{
 		TestDatabase.AddTwoUsers(db);
 		Start();
@@ -132,7 +132,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S3_AddsTheFirstUserAsAdminSavesRightsBothWaysAndStaysOpen()
+	public void AddsTheFirstUserAsAdminSavesRightsBothWaysAndStaysOpen()
 	{
 		Start();
 		string admin = null;
@@ -152,7 +152,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S4_EditsTheSelectedUser()
+	public void EditsTheSelectedUser()
 	{
 		TestDatabase.AddTwoUsers(db);
 		Start();
@@ -176,7 +176,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S5_DeletesTheSelectedUserOnConfirm()
+	public void DeletesTheSelectedUserOnConfirm()
 	{
 		TestDatabase.AddTwoUsers(db);
 		Start();
@@ -190,7 +190,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S6_TickingARightInTheGridSavesIt()
+	public void TickingARightInTheGridSavesIt()
 	{
 		TestDatabase.AddTwoUsers(db);
 		Start();
@@ -207,7 +207,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S7_DatabaseButtonShowsAndChangesTheConnectionString()
+	public void DatabaseButtonShowsAndChangesTheConnectionString()
 	{
 		Start();
 		Click("BtnConfigure");
@@ -221,7 +221,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S8_PortButtonShowsAndChangesThePortInNumbersOnly()
+	public void PortButtonShowsAndChangesThePortInNumbersOnly()
 	{
 		Start();
 		Click("BtnSetPortNo");
@@ -244,7 +244,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S9_EnterCodeRefusesAWrongCodeAndTakesTheStoredDemoCode()
+	public void EnterCodeRefusesAWrongCodeAndTakesTheStoredDemoCode()
 	{
 		Start();
 		string code = StoredCode();
@@ -259,7 +259,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void S11_CloseAndMinimizeHideToTheTrayAndStopAndExitEnds()
+	public void CloseAndMinimizeHideToTheTrayAndStopAndExitEnds()
 	{
 		List<string> seen = new List<string>();
 		Action trayClick = () => typeof(NotifyIcon).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ServerSystemTray.WSNotifyIcon, new object[] { EventArgs.Empty });
