@@ -571,12 +571,12 @@ namespace OfficeCalendarDataLibrary
 				}
 				oleDBConn.Close();
 			}
-			catch (Exception OleDBException)
+			catch (Exception ex)
 			{
 				// This handler catches every exception, not only OleDbException, so cast and
 				// indexing errors are also shown in the box and then reach the caller. Items
 				// processed before the failure stay written.
-				MessageBox.Show(OleDBException.Message,"SetAllDBTaskRecurItems");
+				MessageBox.Show(ex.Message,"SetAllDBTaskRecurItems");
 				throw;
 			}
 			finally

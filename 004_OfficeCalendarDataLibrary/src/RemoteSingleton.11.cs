@@ -26,12 +26,12 @@ namespace OfficeCalendarDataLibrary
 
                 try
                 {
-                    string getAttendees = "Select WriteRight from Tbl_UserRights where UserID = " + UserID +
+                    string strSQL = "Select WriteRight from Tbl_UserRights where UserID = " + UserID +
                                             " and OtherUserID = " + OtherUserID + " and FolderType = ?";
 
                     openConn.Open();
 
-                    OleDbCommand cmdSelect = new OleDbCommand(getAttendees, openConn);
+                    OleDbCommand cmdSelect = new OleDbCommand(strSQL, openConn);
                     cmdSelect.Parameters.AddWithValue("@FolderType", FolderType ?? "");
                     OleDbDataReader dr = cmdSelect.ExecuteReader();
                     while (dr.Read())

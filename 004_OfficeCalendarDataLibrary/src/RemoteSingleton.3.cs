@@ -102,10 +102,10 @@ namespace OfficeCalendarDataLibrary
                 }
             }
             // We now need to go and deal with the exception data if there is any
-            ArrayList altmp = appointment.GetExceptions();
-            if (altmp.Count > 0)
+            ArrayList alExceptions = appointment.GetExceptions();
+            if (alExceptions.Count > 0)
             {
-                ProcessAppointmentExceptions(ref altmp, appointment.EntryID, appointment.UserID);
+                ProcessAppointmentExceptions(ref alExceptions, appointment.EntryID, appointment.UserID);
             }
 
             return DateTime.Now.ToUniversalTime();
@@ -179,10 +179,10 @@ namespace OfficeCalendarDataLibrary
             try
             {
 
-                String selectString = "Update Tbl_Contact Set RecordDeletedGMT = #" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where EntryID = ?";
+                String sqlString = "Update Tbl_Contact Set RecordDeletedGMT = #" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where EntryID = ?";
 
                 myConnection.Open();
-                OleDbCommand myCommand = new OleDbCommand(selectString, myConnection);
+                OleDbCommand myCommand = new OleDbCommand(sqlString, myConnection);
                 myCommand.Parameters.AddWithValue("@EntryID", strEntryID ?? String.Empty);
                 myCommand.ExecuteNonQuery();
                 myConnection.Close();
@@ -206,14 +206,14 @@ namespace OfficeCalendarDataLibrary
             OleDbConnection myConnection = new OleDbConnection(connString);
             try
             {
-                String selectString = "Update Tbl_Appointment Set RecordDeletedGMT = #" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where EntryID = ?";
+                String sqlString = "Update Tbl_Appointment Set RecordDeletedGMT = #" + DateTime.Now.ToUniversalTime().ToString(CultureInfo.InvariantCulture) + "# where EntryID = ?";
 
                 myConnection.Open();
-                OleDbCommand myCommand = new OleDbCommand(selectString, myConnection);
+                OleDbCommand myCommand = new OleDbCommand(sqlString, myConnection);
                 myCommand.Parameters.AddWithValue("@EntryID", strEntryID ?? String.Empty);
                 myCommand.ExecuteNonQuery();
-                selectString = "DELETE FROM Tbl_AppointmentExceptions WHERE BaseEntryID = ?";
-                myCommand = new OleDbCommand(selectString, myConnection);
+                sqlString = "DELETE FROM Tbl_AppointmentExceptions WHERE BaseEntryID = ?";
+                myCommand = new OleDbCommand(sqlString, myConnection);
                 myCommand.Parameters.AddWithValue("@BaseEntryID", strEntryID ?? String.Empty);
                 myCommand.ExecuteNonQuery();
                 myConnection.Close();
@@ -282,13 +282,13 @@ namespace OfficeCalendarDataLibrary
         private void LogStep(string LogItem)
         {
             FileStream fs = new FileStream(@"C:\OfficeServerLog.txt", FileMode.Append, FileAccess.Write);
-            StreamWriter m_streamWriter = new StreamWriter(fs);
+            StreamWriter streamWriter = new StreamWriter(fs);
 
             string sEvent = string.Format("{0} -- {1}", LogItem, DateTime.Now.ToString());
-            m_streamWriter.WriteLine(sEvent);
+            streamWriter.WriteLine(sEvent);
 
             // Close the stream writer for this output item
-            m_streamWriter.Close();
+            streamWriter.Close();
             fs.Close();
         }
 
@@ -303,7 +303,7 @@ namespace OfficeCalendarDataLibrary
                 myConnection.Open();
                 DBCommand.ExecuteNonQuery();
 
-                foreach (ClsAppointment tmp in alExceptions)
+                foreach (ClsAppointment exceptionItem in alExceptions)
                 {
                     try
                     {
@@ -321,56 +321,56 @@ namespace OfficeCalendarDataLibrary
 
                         
                         strSql.AppendFormat("{0}, ", ConvertNullForSQL(userID));
-                        AppendTextParameter(strSql, DBCommand, tmp.EntryID);
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.EntryID);
                         AppendTextParameter(strSql, DBCommand, entryID);
-                        AppendTextParameter(strSql, DBCommand, tmp.Subject);
-                        AppendTextParameter(strSql, DBCommand, tmp.Location);
-                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.StartDate.ToString(CultureInfo.InvariantCulture)));
-                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.EndDate.ToString(CultureInfo.InvariantCulture)));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.AllDayEvent));
-                        AppendTextParameter(strSql, DBCommand, tmp.BillingInformation);
-                        AppendTextParameter(strSql, DBCommand, tmp.Body);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.BusyStatus));
-                        AppendTextParameter(strSql, DBCommand, tmp.Contacts);
-                        AppendTextParameter(strSql, DBCommand, tmp.Categories);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ConferenceServerAllowExternal));
-                        AppendTextParameter(strSql, DBCommand, tmp.ConferenceServerPassword);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.Duration));
-                        AppendTextParameter(strSql, DBCommand, tmp.EventAddress);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.Importance));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.IsOnlineMeeting));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.IsRecurring));
-                        AppendTextParameter(strSql, DBCommand, tmp.Label);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.MeetingStatus));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.NetMeetingAutoStart));
-                        AppendTextParameter(strSql, DBCommand, tmp.NetMeetingDocPathName);
-                        AppendTextParameter(strSql, DBCommand, tmp.NetMeetingOrganizerAlias);
-                        AppendTextParameter(strSql, DBCommand, tmp.NetMeetingServer);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.NetMeetingType));
-                        AppendTextParameter(strSql, DBCommand, tmp.NetShowUrl);
-                        AppendTextParameter(strSql, DBCommand, tmp.Mileage);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.Sensitivity));
-                        AppendTextParameter(strSql, DBCommand, tmp.OptionalAttendees);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ReminderMinutesBeforeStart));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ReminderOverrideDefault));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ReminderPlaySound));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.ReminderSet));
-                        AppendTextParameter(strSql, DBCommand, tmp.Remindersoundfile);
-                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(tmp.ReplyTime.ToString(CultureInfo.InvariantCulture)));
-                        AppendTextParameter(strSql, DBCommand, tmp.RequiredAttendees);
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecDayOfMonth));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecDayOfWeek));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecDuration));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.RecEndDate.ToString()));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.RecEndTime.ToString()));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecInstance));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecInterval));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecMonthOfYear));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecNoEndDate));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecOccurrences));
-                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(tmp.RecReocurrenceType));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.RecStartDate.ToString()));
-                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(tmp.RecStartTime.ToString()));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.Subject);
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.Location);
+                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(exceptionItem.StartDate.ToString(CultureInfo.InvariantCulture)));
+                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(exceptionItem.EndDate.ToString(CultureInfo.InvariantCulture)));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.AllDayEvent));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.BillingInformation);
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.Body);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.BusyStatus));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.Contacts);
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.Categories);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.ConferenceServerAllowExternal));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.ConferenceServerPassword);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.Duration));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.EventAddress);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.Importance));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.IsOnlineMeeting));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.IsRecurring));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.Label);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.MeetingStatus));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.NetMeetingAutoStart));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.NetMeetingDocPathName);
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.NetMeetingOrganizerAlias);
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.NetMeetingServer);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.NetMeetingType));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.NetShowUrl);
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.Mileage);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.Sensitivity));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.OptionalAttendees);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.ReminderMinutesBeforeStart));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.ReminderOverrideDefault));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.ReminderPlaySound));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.ReminderSet));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.Remindersoundfile);
+                        strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(exceptionItem.ReplyTime.ToString(CultureInfo.InvariantCulture)));
+                        AppendTextParameter(strSql, DBCommand, exceptionItem.RequiredAttendees);
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecDayOfMonth));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecDayOfWeek));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecDuration));
+                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(exceptionItem.RecEndDate.ToString()));
+                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(exceptionItem.RecEndTime.ToString()));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecInstance));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecInterval));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecMonthOfYear));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecNoEndDate));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecOccurrences));
+                        strSql.AppendFormat("{0}, ", ConvertNullForSQL(exceptionItem.RecReocurrenceType));
+                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(exceptionItem.RecStartDate.ToString()));
+                        strSql.AppendFormat("'{0}', ", ConvertNullForSQL(exceptionItem.RecStartTime.ToString()));
                         strSql.AppendFormat("#{0}#, ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
                         strSql.AppendFormat("#{0}#) ", ConvertNullForSQL(DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)));
 
@@ -409,9 +409,9 @@ namespace OfficeCalendarDataLibrary
             try
             {
 
-                OleDbDataAdapter myCommand = new OleDbDataAdapter(selectString, myConnection);
-                OleDbCommandBuilder objCB_All = new OleDbCommandBuilder(myCommand);
-                myCommand.Fill(myData, "Table");
+                OleDbDataAdapter myAdapter = new OleDbDataAdapter(selectString, myConnection);
+                OleDbCommandBuilder objCB_All = new OleDbCommandBuilder(myAdapter);
+                myAdapter.Fill(myData, "Table");
                 myConnection.Close();
             }
             catch (Exception e)

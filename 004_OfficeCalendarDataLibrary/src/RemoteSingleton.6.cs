@@ -690,30 +690,30 @@ namespace OfficeCalendarDataLibrary
             #region "Ajust Dataset"
             // The table is created before the try block; a failed query is rethrown.
             DataTable MyDatatable = new DataTable();
-            DataColumn BlConlomn = new DataColumn();
+            DataColumn RemoveFromOCColumn = new DataColumn();
             // The three flag columns are Boolean, do not allow nulls and default to false, so a
             // row added later without setting them still holds false and never DBNull.
-            BlConlomn.DataType = System.Type.GetType("System.Boolean");
-            BlConlomn.AllowDBNull = false;
-            BlConlomn.Caption = "RemoveFromOC";
-            BlConlomn.ColumnName = "RemoveFromOC";
+            RemoveFromOCColumn.DataType = System.Type.GetType("System.Boolean");
+            RemoveFromOCColumn.AllowDBNull = false;
+            RemoveFromOCColumn.Caption = "RemoveFromOC";
+            RemoveFromOCColumn.ColumnName = "RemoveFromOC";
             // These column objects are only defined here; they are attached after Fill, which puts
             // them at the end of the table, after every database column.
-            BlConlomn.DefaultValue = false;
+            RemoveFromOCColumn.DefaultValue = false;
 
-            DataColumn REConlomn = new DataColumn();
-            REConlomn.DataType = System.Type.GetType("System.Boolean");
-            REConlomn.AllowDBNull = false;
-            REConlomn.Caption = "RemoveFromOL";
-            REConlomn.ColumnName = "RemoveFromOL";
-            REConlomn.DefaultValue = false;
+            DataColumn RemoveFromOLColumn = new DataColumn();
+            RemoveFromOLColumn.DataType = System.Type.GetType("System.Boolean");
+            RemoveFromOLColumn.AllowDBNull = false;
+            RemoveFromOLColumn.Caption = "RemoveFromOL";
+            RemoveFromOLColumn.ColumnName = "RemoveFromOL";
+            RemoveFromOLColumn.DefaultValue = false;
 
-            DataColumn FIOConlomn = new DataColumn();
-            FIOConlomn.DataType = System.Type.GetType("System.Boolean");
-            FIOConlomn.AllowDBNull = false;
-            FIOConlomn.Caption = "FoundInOL";
-            FIOConlomn.ColumnName = "FoundInOL";
-            FIOConlomn.DefaultValue = false;
+            DataColumn FoundInOLColumn = new DataColumn();
+            FoundInOLColumn.DataType = System.Type.GetType("System.Boolean");
+            FoundInOLColumn.AllowDBNull = false;
+            FoundInOLColumn.Caption = "FoundInOL";
+            FoundInOLColumn.ColumnName = "FoundInOL";
+            FoundInOLColumn.DefaultValue = false;
             #endregion
             // The cutoff is read from getSyncStartDate and not from getSyncDate. This call sits
             // outside the try block, so a failure in it reaches the caller.
@@ -740,13 +740,13 @@ namespace OfficeCalendarDataLibrary
 				DataAdapter.Fill(MyDatatable);
 
                 //Add Column for Delete
-                MyDatatable.Columns.Add(BlConlomn);
+                MyDatatable.Columns.Add(RemoveFromOCColumn);
                 // When a column with a default is added to a table that already has rows, those
                 // rows receive the default value, so every row holds false before the loop runs.
-                MyDatatable.Columns.Add(REConlomn);
+                MyDatatable.Columns.Add(RemoveFromOLColumn);
                 // FoundInOL is added last, so the three flags always follow the database columns
                 // in the same order.
-                MyDatatable.Columns.Add(FIOConlomn);
+                MyDatatable.Columns.Add(FoundInOLColumn);
                 
                 //Intialize values to be false , and will be changed later
                 //Assume that all records will be removed later

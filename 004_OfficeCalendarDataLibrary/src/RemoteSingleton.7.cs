@@ -28,24 +28,24 @@ namespace OfficeCalendarDataLibrary
 			DataTable adsContactCol=new DataTable();
 			// The three flag columns are non-nullable Booleans that default to false, so a row
 			// added to the table later without setting them still holds a valid value.
-			DataColumn myColumn=new DataColumn();
-			myColumn.DataType=System.Type.GetType("System.Boolean");
-			myColumn.AllowDBNull=false;
-			myColumn.Caption="RemoveFromOC";
-			myColumn.ColumnName="RemoveFromOC";
-			myColumn.DefaultValue=false;	
-			DataColumn myColumn1=new DataColumn();
-			myColumn1.DataType=System.Type.GetType("System.Boolean");
-			myColumn1.AllowDBNull=false;
-			myColumn1.Caption="RemoveFromOL";
-			myColumn1.ColumnName="RemoveFromOL";
-			myColumn1.DefaultValue=false;	
-			DataColumn myColumn2=new DataColumn();
-			myColumn2.DataType=System.Type.GetType("System.Boolean");
-			myColumn2.AllowDBNull=false;
-			myColumn2.Caption="FoundInOL";
-			myColumn2.ColumnName="FoundInOL";
-			myColumn2.DefaultValue=false;	
+			DataColumn removeFromOCColumn=new DataColumn();
+			removeFromOCColumn.DataType=System.Type.GetType("System.Boolean");
+			removeFromOCColumn.AllowDBNull=false;
+			removeFromOCColumn.Caption="RemoveFromOC";
+			removeFromOCColumn.ColumnName="RemoveFromOC";
+			removeFromOCColumn.DefaultValue=false;	
+			DataColumn removeFromOLColumn=new DataColumn();
+			removeFromOLColumn.DataType=System.Type.GetType("System.Boolean");
+			removeFromOLColumn.AllowDBNull=false;
+			removeFromOLColumn.Caption="RemoveFromOL";
+			removeFromOLColumn.ColumnName="RemoveFromOL";
+			removeFromOLColumn.DefaultValue=false;	
+			DataColumn foundInOLColumn=new DataColumn();
+			foundInOLColumn.DataType=System.Type.GetType("System.Boolean");
+			foundInOLColumn.AllowDBNull=false;
+			foundInOLColumn.Caption="FoundInOL";
+			foundInOLColumn.ColumnName="FoundInOL";
+			foundInOLColumn.DefaultValue=false;	
 			//now get the last sync date
 			DateTime syncdate=getSyncStartDate(GetDBUserName(ContactUserID));		
 			OleDbConnection objSqlConnection = new OleDbConnection(connString);
@@ -56,17 +56,17 @@ namespace OfficeCalendarDataLibrary
 				string sSQL="Select * from Tbl_Contact where UserID = ? AND RecordAddedGMT < ?";
 				LogStep(sSQL);
 				objSqlConnection.Open();
-				OleDbDataAdapter MyCommand = new OleDbDataAdapter(sSQL, objSqlConnection);
-				MyCommand.SelectCommand.Parameters.AddWithValue("@UserID", ContactUserID);
+				OleDbDataAdapter MyAdapter = new OleDbDataAdapter(sSQL, objSqlConnection);
+				MyAdapter.SelectCommand.Parameters.AddWithValue("@UserID", ContactUserID);
 				// Typed as OleDbType.Date so that RecordAddedGMT is compared as a date rather than
 				// as text.
-				MyCommand.SelectCommand.Parameters.Add("@SyncDate", OleDbType.Date).Value = syncdate;
-				MyCommand.Fill(adsContactCol);
+				MyAdapter.SelectCommand.Parameters.Add("@SyncDate", OleDbType.Date).Value = syncdate;
+				MyAdapter.Fill(adsContactCol);
 				// The flag columns are added only after Fill has built the schema from the query.
 				// If Fill throws, the returned table has no flag columns at all.
-				adsContactCol.Columns.Add(myColumn); 
-				adsContactCol.Columns.Add(myColumn1);
-				adsContactCol.Columns.Add(myColumn2);
+				adsContactCol.Columns.Add(removeFromOCColumn); 
+				adsContactCol.Columns.Add(removeFromOLColumn);
+				adsContactCol.Columns.Add(foundInOLColumn);
 				// Every loaded row starts as RemoveFromOC. Example: three rows, one with
 				// RecordDeletedGMT set, end with all three RemoveFromOC=true and only that one
 				// RemoveFromOL=true; FoundInOL stays false for all.
@@ -80,11 +80,11 @@ namespace OfficeCalendarDataLibrary
 				// carry a deletion timestamp. It works on the in-memory rows without querying the
 				// database again.
 				DataRow[] drowColl=adsContactCol.Select("RecordDeletedGMT Is Not Null");
-				foreach(DataRow drowing in drowColl)
+				foreach(DataRow deletedRow in drowColl)
 				{										
-					drowing["RemoveFromOL"]=true;					
+					deletedRow["RemoveFromOL"]=true;					
 				}
-				MyCommand.Dispose();
+				MyAdapter.Dispose();
 				objSqlConnection.Close();
 			}
 			catch(Exception ex)
@@ -109,24 +109,24 @@ namespace OfficeCalendarDataLibrary
 		public  DataTable GetOwnerDBNotesItemsDT(int NotesUserID)				
 		{
 			DataTable adsNotesCol=new DataTable();			
-			DataColumn myColumn=new DataColumn();
-			myColumn.DataType=System.Type.GetType("System.Boolean");
-			myColumn.AllowDBNull=false;
-			myColumn.Caption="RemoveFromOC";
-			myColumn.ColumnName="RemoveFromOC";
-			myColumn.DefaultValue=false;	
-			DataColumn myColumn1=new DataColumn();
-			myColumn1.DataType=System.Type.GetType("System.Boolean");
-			myColumn1.AllowDBNull=false;
-			myColumn1.Caption="RemoveFromOL";
-			myColumn1.ColumnName="RemoveFromOL";
-			myColumn1.DefaultValue=false;	
-			DataColumn myColumn2=new DataColumn();
-			myColumn2.DataType=System.Type.GetType("System.Boolean");
-			myColumn2.AllowDBNull=false;
-			myColumn2.Caption="FoundInOL";
-			myColumn2.ColumnName="FoundInOL";
-			myColumn2.DefaultValue=false;
+			DataColumn removeFromOCColumn=new DataColumn();
+			removeFromOCColumn.DataType=System.Type.GetType("System.Boolean");
+			removeFromOCColumn.AllowDBNull=false;
+			removeFromOCColumn.Caption="RemoveFromOC";
+			removeFromOCColumn.ColumnName="RemoveFromOC";
+			removeFromOCColumn.DefaultValue=false;	
+			DataColumn removeFromOLColumn=new DataColumn();
+			removeFromOLColumn.DataType=System.Type.GetType("System.Boolean");
+			removeFromOLColumn.AllowDBNull=false;
+			removeFromOLColumn.Caption="RemoveFromOL";
+			removeFromOLColumn.ColumnName="RemoveFromOL";
+			removeFromOLColumn.DefaultValue=false;	
+			DataColumn foundInOLColumn=new DataColumn();
+			foundInOLColumn.DataType=System.Type.GetType("System.Boolean");
+			foundInOLColumn.AllowDBNull=false;
+			foundInOLColumn.Caption="FoundInOL";
+			foundInOLColumn.ColumnName="FoundInOL";
+			foundInOLColumn.DefaultValue=false;
 			//now get the last sync date
 			DateTime syncdate=getSyncStartDate(GetDBUserName(NotesUserID));	
 			
@@ -136,15 +136,15 @@ namespace OfficeCalendarDataLibrary
 				// Positional ? parameters again: UserID must be added before the sync date.
 				string sSQL="Select * from Tbl_Notes where UserID = ? AND RecordAddedGMT < ?";
 				objSqlConnection.Open();
-				OleDbDataAdapter MyCommand = new OleDbDataAdapter(sSQL, objSqlConnection);
-				MyCommand.SelectCommand.Parameters.AddWithValue("@UserID", NotesUserID);
-				MyCommand.SelectCommand.Parameters.Add("@SyncDate", OleDbType.Date).Value = syncdate;
-				MyCommand.Fill(adsNotesCol);
+				OleDbDataAdapter MyAdapter = new OleDbDataAdapter(sSQL, objSqlConnection);
+				MyAdapter.SelectCommand.Parameters.AddWithValue("@UserID", NotesUserID);
+				MyAdapter.SelectCommand.Parameters.Add("@SyncDate", OleDbType.Date).Value = syncdate;
+				MyAdapter.Fill(adsNotesCol);
 				// Flag columns are appended after Fill, so a failed Fill returns a table without
 				// them.
-				adsNotesCol.Columns.Add(myColumn); 
-				adsNotesCol.Columns.Add(myColumn1);
-				adsNotesCol.Columns.Add(myColumn2);
+				adsNotesCol.Columns.Add(removeFromOCColumn); 
+				adsNotesCol.Columns.Add(removeFromOLColumn);
+				adsNotesCol.Columns.Add(foundInOLColumn);
 				// All rows are marked RemoveFromOC, and the deleted ones are additionally marked
 				// RemoveFromOL below.
 				foreach(DataRow drow in adsNotesCol.Rows)
@@ -154,11 +154,11 @@ namespace OfficeCalendarDataLibrary
 					drow["FoundInOL"]=false;
 				}
 				DataRow[] drowColl=adsNotesCol.Select("RecordDeletedGMT Is Not Null");
-				foreach(DataRow drowing in drowColl)
+				foreach(DataRow deletedRow in drowColl)
 				{										
-					drowing["RemoveFromOL"]=true;					
+					deletedRow["RemoveFromOL"]=true;					
 				}
-				MyCommand.Dispose();
+				MyAdapter.Dispose();
 				objSqlConnection.Close();
 			}
 			catch(Exception ex)
@@ -182,24 +182,24 @@ namespace OfficeCalendarDataLibrary
 
 		{
 			DataTable adsTaskCol=new DataTable();
-			DataColumn myColumn=new DataColumn();
-			myColumn.DataType=System.Type.GetType("System.Boolean");
-			myColumn.AllowDBNull=false;
-			myColumn.Caption="RemoveFromOC";
-			myColumn.ColumnName="RemoveFromOC";
-			myColumn.DefaultValue=false;	
-			DataColumn myColumn1=new DataColumn();
-			myColumn1.DataType=System.Type.GetType("System.Boolean");
-			myColumn1.AllowDBNull=false;
-			myColumn1.Caption="RemoveFromOL";
-			myColumn1.ColumnName="RemoveFromOL";
-			myColumn1.DefaultValue=false;	
-			DataColumn myColumn2=new DataColumn();
-			myColumn2.DataType=System.Type.GetType("System.Boolean");
-			myColumn2.AllowDBNull=false;
-			myColumn2.Caption="FoundInOL";
-			myColumn2.ColumnName="FoundInOL";
-			myColumn2.DefaultValue=false;
+			DataColumn removeFromOCColumn=new DataColumn();
+			removeFromOCColumn.DataType=System.Type.GetType("System.Boolean");
+			removeFromOCColumn.AllowDBNull=false;
+			removeFromOCColumn.Caption="RemoveFromOC";
+			removeFromOCColumn.ColumnName="RemoveFromOC";
+			removeFromOCColumn.DefaultValue=false;	
+			DataColumn removeFromOLColumn=new DataColumn();
+			removeFromOLColumn.DataType=System.Type.GetType("System.Boolean");
+			removeFromOLColumn.AllowDBNull=false;
+			removeFromOLColumn.Caption="RemoveFromOL";
+			removeFromOLColumn.ColumnName="RemoveFromOL";
+			removeFromOLColumn.DefaultValue=false;	
+			DataColumn foundInOLColumn=new DataColumn();
+			foundInOLColumn.DataType=System.Type.GetType("System.Boolean");
+			foundInOLColumn.AllowDBNull=false;
+			foundInOLColumn.Caption="FoundInOL";
+			foundInOLColumn.ColumnName="FoundInOL";
+			foundInOLColumn.DefaultValue=false;
 			//now get the last sync date
 			DateTime syncdate=getSyncStartDate(GetDBUserName(TaskUserID));
 
@@ -209,14 +209,14 @@ namespace OfficeCalendarDataLibrary
 				// Positional ? parameters: UserID first, then the sync date.
 				string sSQL="Select * from Tbl_Task where UserID = ? AND RecordAddedGMT < ?";
 				objSqlConnection.Open();
-				OleDbDataAdapter MyCommand = new OleDbDataAdapter(sSQL, objSqlConnection);
-				MyCommand.SelectCommand.Parameters.AddWithValue("@UserID", TaskUserID);
-				MyCommand.SelectCommand.Parameters.Add("@SyncDate", OleDbType.Date).Value = syncdate;
-				MyCommand.Fill(adsTaskCol);
+				OleDbDataAdapter MyAdapter = new OleDbDataAdapter(sSQL, objSqlConnection);
+				MyAdapter.SelectCommand.Parameters.AddWithValue("@UserID", TaskUserID);
+				MyAdapter.SelectCommand.Parameters.Add("@SyncDate", OleDbType.Date).Value = syncdate;
+				MyAdapter.Fill(adsTaskCol);
 				// The flags exist only if Fill succeeded.
-				adsTaskCol.Columns.Add(myColumn); 
-				adsTaskCol.Columns.Add(myColumn1);
-				adsTaskCol.Columns.Add(myColumn2);
+				adsTaskCol.Columns.Add(removeFromOCColumn); 
+				adsTaskCol.Columns.Add(removeFromOLColumn);
+				adsTaskCol.Columns.Add(foundInOLColumn);
 				foreach(DataRow drow in adsTaskCol.Rows)
 				{
 					drow["RemoveFromOC"]=true;
@@ -224,11 +224,11 @@ namespace OfficeCalendarDataLibrary
 					drow["FoundInOL"]=false;
 				}
 				DataRow[] drowColl=adsTaskCol.Select("RecordDeletedGMT Is Not Null");
-				foreach(DataRow drowing in drowColl)
+				foreach(DataRow deletedRow in drowColl)
 				{										
-					drowing["RemoveFromOL"]=true;					
+					deletedRow["RemoveFromOL"]=true;					
 				}
-				MyCommand.Dispose();
+				MyAdapter.Dispose();
 				objSqlConnection.Close();
 			}
 			catch(Exception ex)
@@ -266,16 +266,16 @@ namespace OfficeCalendarDataLibrary
 				sSQL+="Tbl_Appointment.Label, Tbl_Appointment.MeetingStatus, Tbl_Appointment.NetMeetingAutoStart, Tbl_Appointment.NetMeetingDocPathName, Tbl_Appointment.NetMeetingOrganizerAlias, Tbl_Appointment.NetMeetingServer, Tbl_Appointment.NetMeetingType, Tbl_Appointment.NetShowURL, Tbl_Appointment.Mileage, Tbl_Appointment.Sensitivity, Tbl_Appointment.OptionalAttendees, Tbl_Appointment.ReminderMinutesBeforeStart, Tbl_Appointment.ReminderOverrideDefault, Tbl_Appointment.ReminderPlaySound, Tbl_Appointment.ReminderSet, Tbl_Appointment.ReminderSoundFile, Tbl_Appointment.ReplyTime, Tbl_Appointment.RequiredAttendees, Tbl_Appointment.LastModifiedGMT, Tbl_Appointment.RecordAddedGMT, Tbl_Appointment.RecordDeletedGMT FROM Tbl_Appointment where Tbl_Appointment.UserID = ?";
 
 				myConn.Open();
-				OleDbDataAdapter myCommand = new OleDbDataAdapter(sSQL, myConn);
-				myCommand.SelectCommand.Parameters.AddWithValue("@UserID", AppUserID);
-				// The builder generates the insert and update commands that myCommand.Update uses.
+				OleDbDataAdapter myAdapter = new OleDbDataAdapter(sSQL, myConn);
+				myAdapter.SelectCommand.Parameters.AddWithValue("@UserID", AppUserID);
+				// The builder generates the insert and update commands that myAdapter.Update uses.
 				// That requires the select to return the table's key column, which AppointmentID
 				// supplies here.
-				OleDbCommandBuilder objCBuilder=new OleDbCommandBuilder(myCommand);
+				OleDbCommandBuilder objCBuilder=new OleDbCommandBuilder(myAdapter);
 				DataSet dsAppointment = new DataSet();
 				// The table is named "Table" because the overload Update(DataSet) used for inserts
 				// writes the table with that default name.
-				myCommand.Fill(dsAppointment, "Table");
+				myAdapter.Fill(dsAppointment, "Table");
 
 				// The new list is discarded at once; ArrDBItems then refers to the caller's list.
 				// Because ClsAppointment items are objects, the quote stripping below changes the
@@ -286,7 +286,7 @@ namespace OfficeCalendarDataLibrary
 
 				DataRow drow;
 				DateTime CurSyncDate;
-				DataRow drowing;
+				DataRow existingRow;
 
 				foreach(ClsAppointment objClsApp in ArrDBItems)					
 				{
@@ -405,7 +405,7 @@ namespace OfficeCalendarDataLibrary
 							// Each new row is saved immediately. If a later item fails, the rows
 							// already saved remain in the database and the rest of the list is not
 							// processed.
-							myCommand.Update(dsAppointment);
+							myAdapter.Update(dsAppointment);
 							drow=null;
 						}
 					}
@@ -415,7 +415,7 @@ namespace OfficeCalendarDataLibrary
 						//now get the last sync date
 						CurSyncDate=getSyncDate(GetDBUserName(AppUserID));
 						// The row to update is the loaded row with the item's EntryID.
-						drowing=dsAppointment.Tables["Table"].Select("EntryID = '"+objClsApp.EntryID+"'")[0];
+						existingRow=dsAppointment.Tables["Table"].Select("EntryID = '"+objClsApp.EntryID+"'")[0];
 						//convert outuook time to gmt
 						if(objClsApp.LastModificationTime.ToUniversalTime().CompareTo(CurSyncDate)<=0)
 						{
@@ -481,48 +481,48 @@ namespace OfficeCalendarDataLibrary
 							// UserID, EntryID and RecordAddedGMT of the existing row are left
 							// untouched; only the item's content fields and its UTC modification
 							// time are overwritten.
-							drowing["Subject"]=objClsApp.Subject;		  
-							drowing["Location"]=objClsApp.Location;
-							drowing["StartDate"]=objClsApp.StartDate;
-							drowing["AllDayEvent"]=objClsApp.AllDayEvent;
-							drowing["BillingInformation"]=objClsApp.BillingInformation;
-							drowing["Body"]=objClsApp.Body;
-							drowing["Categories"]=objClsApp.Categories;
-							drowing["ConferenceServerAllowExternal"]=objClsApp.ConferenceServerAllowExternal;
-							drowing["ConferenceServerPassword"]=objClsApp.ConferenceServerPassword;
-							drowing["Duration"]=objClsApp.Duration;
-							drowing["IsOnlineMeeting"]=objClsApp.IsOnlineMeeting;
-							drowing["NetShowUrl"]=objClsApp.NetShowUrl;
-							drowing["Mileage"]=objClsApp.Mileage;
-							drowing["OptionalAttendees"]=objClsApp.OptionalAttendees;
-							drowing["ReminderMinutesBeforeStart"]=objClsApp.ReminderMinutesBeforeStart;
-							drowing["ReminderOverrideDefault"]=objClsApp.ReminderOverrideDefault;
-							drowing["ReminderPlaySound"]=objClsApp.ReminderPlaySound;
-							drowing["ReminderSet"]=objClsApp.ReminderSet;
-							drowing["Remindersoundfile"]=objClsApp.Remindersoundfile;
-							drowing["ReplyTime"]=objClsApp.ReplyTime;
-							drowing["RequiredAttendees"]=objClsApp.RequiredAttendees;
-							drowing["BusyStatus"]=objClsApp.BusyStatus;
-							drowing["EndDate"]=objClsApp.EndDate;
-							drowing["Sensitivity"]=objClsApp.Sensitivity;
-							drowing["IsRecurring"]=objClsApp.IsRecurring;
-							drowing["Importance"]=objClsApp.Importance;
-							drowing["NetMeetingAutoStart"]=objClsApp.NetMeetingAutoStart;
-							drowing["NetMeetingDocPathName"]=objClsApp.NetMeetingDocPathName;
-							drowing["NetMeetingServer"]=objClsApp.NetMeetingServer;
-							drowing["NetMeetingType"]=objClsApp.NetMeetingType;
-							drowing["NetMeetingOrganizerAlias"]=objClsApp.NetMeetingOrganizerAlias;
-							drowing["MeetingStatus"]=objClsApp.MeetingStatus;
-							drowing["LastModifiedGMT"]=objClsApp.LastModificationTime.ToUniversalTime();
+							existingRow["Subject"]=objClsApp.Subject;		  
+							existingRow["Location"]=objClsApp.Location;
+							existingRow["StartDate"]=objClsApp.StartDate;
+							existingRow["AllDayEvent"]=objClsApp.AllDayEvent;
+							existingRow["BillingInformation"]=objClsApp.BillingInformation;
+							existingRow["Body"]=objClsApp.Body;
+							existingRow["Categories"]=objClsApp.Categories;
+							existingRow["ConferenceServerAllowExternal"]=objClsApp.ConferenceServerAllowExternal;
+							existingRow["ConferenceServerPassword"]=objClsApp.ConferenceServerPassword;
+							existingRow["Duration"]=objClsApp.Duration;
+							existingRow["IsOnlineMeeting"]=objClsApp.IsOnlineMeeting;
+							existingRow["NetShowUrl"]=objClsApp.NetShowUrl;
+							existingRow["Mileage"]=objClsApp.Mileage;
+							existingRow["OptionalAttendees"]=objClsApp.OptionalAttendees;
+							existingRow["ReminderMinutesBeforeStart"]=objClsApp.ReminderMinutesBeforeStart;
+							existingRow["ReminderOverrideDefault"]=objClsApp.ReminderOverrideDefault;
+							existingRow["ReminderPlaySound"]=objClsApp.ReminderPlaySound;
+							existingRow["ReminderSet"]=objClsApp.ReminderSet;
+							existingRow["Remindersoundfile"]=objClsApp.Remindersoundfile;
+							existingRow["ReplyTime"]=objClsApp.ReplyTime;
+							existingRow["RequiredAttendees"]=objClsApp.RequiredAttendees;
+							existingRow["BusyStatus"]=objClsApp.BusyStatus;
+							existingRow["EndDate"]=objClsApp.EndDate;
+							existingRow["Sensitivity"]=objClsApp.Sensitivity;
+							existingRow["IsRecurring"]=objClsApp.IsRecurring;
+							existingRow["Importance"]=objClsApp.Importance;
+							existingRow["NetMeetingAutoStart"]=objClsApp.NetMeetingAutoStart;
+							existingRow["NetMeetingDocPathName"]=objClsApp.NetMeetingDocPathName;
+							existingRow["NetMeetingServer"]=objClsApp.NetMeetingServer;
+							existingRow["NetMeetingType"]=objClsApp.NetMeetingType;
+							existingRow["NetMeetingOrganizerAlias"]=objClsApp.NetMeetingOrganizerAlias;
+							existingRow["MeetingStatus"]=objClsApp.MeetingStatus;
+							existingRow["LastModifiedGMT"]=objClsApp.LastModificationTime.ToUniversalTime();
 										
 							// Saves the modified row right away, using the builder's UPDATE
 							// command.
-							myCommand.Update(dsAppointment,"Table");
-							drowing=null;		
+							myAdapter.Update(dsAppointment,"Table");
+							existingRow=null;		
 						}
 					}
 				} // end for all
-				myCommand.Dispose();
+				myAdapter.Dispose();
 				myConn.Close();
 			}
 			catch(Exception ex)
@@ -557,14 +557,14 @@ namespace OfficeCalendarDataLibrary
 				// update commands from this query.
 				string sSQL="Select * from Tbl_Appointment_Reoccurrence where UserID = ?";
 				myConn.Open();
-				OleDbDataAdapter myCommand = new OleDbDataAdapter(sSQL, myConn);
-				myCommand.SelectCommand.Parameters.AddWithValue("@UserID", AppUserID);
-				OleDbCommandBuilder objCBuilder=new OleDbCommandBuilder(myCommand);
+				OleDbDataAdapter myAdapter = new OleDbDataAdapter(sSQL, myConn);
+				myAdapter.SelectCommand.Parameters.AddWithValue("@UserID", AppUserID);
+				OleDbCommandBuilder objCBuilder=new OleDbCommandBuilder(myAdapter);
 				DataSet dsAppointment = new DataSet();
-				myCommand.Fill(dsAppointment, "Table");
+				myAdapter.Fill(dsAppointment, "Table");
 				
 				DataRow drow;
-				DataRow drowing;
+				DataRow existingRow;
 
 				foreach(ClsAppReoccurence objClsRRules in AppRecurList)					
 				{
@@ -594,35 +594,35 @@ namespace OfficeCalendarDataLibrary
 						
 						dsAppointment.Tables["Table"].Rows.Add(drow);
 						// Saved immediately, so rules before a failing one stay in the database.
-						myCommand.Update(dsAppointment);
+						myAdapter.Update(dsAppointment);
 						drow=null;		
 					}
 					else
 					{
 						// Picks the loaded row with the rule's AppointmentID.
-						drowing=dsAppointment.Tables["Table"].Select("AppointmentID = "+objClsRRules.AppointmentID)[0];
+						existingRow=dsAppointment.Tables["Table"].Select("AppointmentID = "+objClsRRules.AppointmentID)[0];
 						
 						// AppointmentID and UserID of the existing row are kept; all schedule
 						// fields are replaced.
-						drowing["StartTime"]=objClsRRules.StartTime;
-						drowing["EndTime"]=objClsRRules.EndTime;
-						drowing["Duration"]=objClsRRules.Duration;
-						drowing["ReocurrenceType"]=objClsRRules.ReocurrenceType;
-						drowing["Interval1"]=objClsRRules.Interval;
-						drowing["DayOfWeek"]=objClsRRules.DayOfWeek;							
-						drowing["StartDate"]=objClsRRules.StartDate;
-						drowing["NoEndDate"]=objClsRRules.NoEndDate;
-						drowing["Occurrences"]=objClsRRules.Occurrences;
-						drowing["EndDate"]=objClsRRules.EndDate;
-						drowing["DayOfMonth"]=objClsRRules.DayOfMonth;
-						drowing["Instance"]=objClsRRules.Instance;
-						drowing["MonthOfYear"]=objClsRRules.MonthOfYear;
+						existingRow["StartTime"]=objClsRRules.StartTime;
+						existingRow["EndTime"]=objClsRRules.EndTime;
+						existingRow["Duration"]=objClsRRules.Duration;
+						existingRow["ReocurrenceType"]=objClsRRules.ReocurrenceType;
+						existingRow["Interval1"]=objClsRRules.Interval;
+						existingRow["DayOfWeek"]=objClsRRules.DayOfWeek;							
+						existingRow["StartDate"]=objClsRRules.StartDate;
+						existingRow["NoEndDate"]=objClsRRules.NoEndDate;
+						existingRow["Occurrences"]=objClsRRules.Occurrences;
+						existingRow["EndDate"]=objClsRRules.EndDate;
+						existingRow["DayOfMonth"]=objClsRRules.DayOfMonth;
+						existingRow["Instance"]=objClsRRules.Instance;
+						existingRow["MonthOfYear"]=objClsRRules.MonthOfYear;
 						// Written back at once through the builder's UPDATE.
-						myCommand.Update(dsAppointment,"Table");
-						drowing=null;		
+						myAdapter.Update(dsAppointment,"Table");
+						existingRow=null;		
 					}
 				}
-				myCommand.Dispose();
+				myAdapter.Dispose();
 				myConn.Close();
 			}
 			catch(Exception ex)

@@ -43,7 +43,7 @@ namespace OfficeCalendarDataLibrary
                   miList = OutlookAppItems;
                 // Read once before the loop, so every item is compared against the same sync
                 // point.
-                DateTime SynDateTime = getSyncDate(username);
+                DateTime SyncDateTime = getSyncDate(username);
                     
                 // miList refers to the caller's list; the ArrayList created just before is
                 // replaced straight away.
@@ -206,7 +206,7 @@ namespace OfficeCalendarDataLibrary
                         // The comparison is strict. Example: modified at 10:05 UTC with a sync
                         // date of 10:00 means the row is updated. If the two times are equal, the
                         // item is skipped and its row is left unchanged.
-                        if(refData.LastModificationTime.ToUniversalTime().CompareTo(SynDateTime) > 0)
+                        if(refData.LastModificationTime.ToUniversalTime().CompareTo(SyncDateTime) > 0)
                         {
                             // BeginEdit and EndEdit group the assignments, so column-change
                             // validation runs once at EndEdit rather than per column.

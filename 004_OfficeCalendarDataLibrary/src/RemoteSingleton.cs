@@ -687,7 +687,7 @@ namespace OfficeCalendarDataLibrary
 				cnn.Open();
 				OleDbCommand cmd = new OleDbCommand(strSQL, cnn);
 				OleDbDataReader dr = cmd.ExecuteReader();
-				DateTime xdate = new DateTime();
+				DateTime purgeBefore = new DateTime();
 				
 				
 				if(dr.Read())
@@ -698,24 +698,24 @@ namespace OfficeCalendarDataLibrary
 					{
 						TimeSpan ts = TimeSpan.FromDays(30);//User sync is at least once every 30 days
 						dtMinSyncDate = (DateTime)dr[0];
-						xdate = dtMinSyncDate.Subtract(ts);
+						purgeBefore = dtMinSyncDate.Subtract(ts);
 					}
 				}
 				dr.Close();
 				
-				strSQL = "Delete from Tbl_User where RecordDeletedGMT < #" + xdate.ToString(CultureInfo.InvariantCulture) + "#";
+				strSQL = "Delete from Tbl_User where RecordDeletedGMT < #" + purgeBefore.ToString(CultureInfo.InvariantCulture) + "#";
 				OleDbCommand delCmd = new OleDbCommand(strSQL, cnn);
 				delCmd.ExecuteNonQuery();
 
-				strSQL = "Delete from Tbl_Contact where RecordDeletedGMT < #" + xdate.ToString(CultureInfo.InvariantCulture) + "#";
+				strSQL = "Delete from Tbl_Contact where RecordDeletedGMT < #" + purgeBefore.ToString(CultureInfo.InvariantCulture) + "#";
 				delCmd = new OleDbCommand(strSQL, cnn);
 				delCmd.ExecuteNonQuery();
 
-				strSQL = "Delete from Tbl_Appointment where RecordDeletedGMT < #" + xdate.ToString(CultureInfo.InvariantCulture) + "#";
+				strSQL = "Delete from Tbl_Appointment where RecordDeletedGMT < #" + purgeBefore.ToString(CultureInfo.InvariantCulture) + "#";
 				delCmd = new OleDbCommand(strSQL, cnn);
 				delCmd.ExecuteNonQuery();
 
-				strSQL = "Delete from Tbl_Task where RecordDeletedGMT < #" + xdate.ToString(CultureInfo.InvariantCulture) + "#";
+				strSQL = "Delete from Tbl_Task where RecordDeletedGMT < #" + purgeBefore.ToString(CultureInfo.InvariantCulture) + "#";
 				delCmd = new OleDbCommand(strSQL, cnn);
 				delCmd.ExecuteNonQuery();
 
