@@ -50,11 +50,9 @@ namespace OfficeCalendarDataLibrary
 				// sync date.
 				DateTime dtSync = this.getSyncDate(username);
 
-				ArrayList arContacts = new ArrayList();
-				arContacts = OutlookContactItems;
 				// Each ArrayList element is cast to ClsContact; any other element type throws
 				// InvalidCastException, which the OleDbException handler below does not catch.
-				foreach(ClsContact objContact in arContacts)
+				foreach(ClsContact objContact in OutlookContactItems)
 				{
 					// The existence test is a separate call rather than a search of the loaded
 					// DataSet, and it alone decides between inserting a fresh row and updating the
@@ -201,7 +199,6 @@ namespace OfficeCalendarDataLibrary
 						// query returns none, an IndexOutOfRangeException escapes the
 						// OleDbException handler.
 						DataRow dataContact = queryData.Tables["Table"].Rows[0];
-						DateTimeConvertNull(dataContact["LastModifiedGMT"]);
 						
 						// Only contacts modified strictly after the sync date are written back,
 						// and CompareTo compares ticks regardless of DateTimeKind. For example, a
@@ -374,8 +371,6 @@ namespace OfficeCalendarDataLibrary
 			OleDbConnection oleDBConn = new OleDbConnection(connString);
 			try
 			{
-				ArrayList arNotes = new ArrayList();
-				arNotes = OutlookNotesItems;
 				// Read before the connection opens, once for the whole list.
 				DateTime dtSync = this.getSyncDate(username);
 
@@ -383,7 +378,7 @@ namespace OfficeCalendarDataLibrary
 				// and Fill and Update leave it open.
 				oleDBConn.Open();
 
-				foreach(ClsNotes objNotes in arNotes)
+				foreach(ClsNotes objNotes in OutlookNotesItems)
 				{
 					// Null bodies skip the clean-up and are looked up as they are.
 					if (objNotes.Body != null)
@@ -414,7 +409,6 @@ namespace OfficeCalendarDataLibrary
 					if (data.Tables["Table"].Rows.Count > 0)
 					{
 						DataRow dataNotes = data.Tables["Table"].Rows[0];								
-						DateTimeConvertNull(dataNotes["LastModifiedGMT"]);
 
 						// The same strict after-sync-date test as for contacts; an unchanged note
 						// costs the SELECT but no write.
@@ -489,15 +483,10 @@ namespace OfficeCalendarDataLibrary
 			OleDbConnection oleDBConn = new OleDbConnection(connString);
 			try
 			{
-				System.Collections.ArrayList arTaskRecur    = new System.Collections.ArrayList();
-				
-				arTaskRecur = TaskRecurList;
-				
-				
 				// Opened once for the whole list; the adapters below leave it open between calls.
 				oleDBConn.Open();
 
-				foreach(ClsTaskReoccurence ObjTaskRecur in arTaskRecur)
+				foreach(ClsTaskReoccurence ObjTaskRecur in TaskRecurList)
 				{
 					// Looks up the stored pattern by TaskID alone; UserID is not part of the
 					// match.

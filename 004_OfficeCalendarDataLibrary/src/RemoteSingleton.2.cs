@@ -9,7 +9,7 @@ namespace OfficeCalendarDataLibrary{
     public partial class RemoteSingleton : System.MarshalByRefObject{
 
 
-        #region Private Methods
+        #region Users, Rights and Sync Dates
 
         public void SetDefaultRights(int UserID, bool UserRead, bool UserWrite, bool UserDelete, bool OtherRead, bool OtherWrite, bool OtherDelete, bool IsAdmin)
         {
@@ -189,10 +189,6 @@ namespace OfficeCalendarDataLibrary{
         //Used to perform a test of the network
         public bool getHandShake()
         {
-            ClsAppointment a = new ClsAppointment();
-            a.RecDuration = 54;
-            a = null;
-
             return true;
         }
 

@@ -284,8 +284,7 @@ namespace OfficeCalendarDataLibrary
             FileStream fs = new FileStream(@"C:\OfficeServerLog.txt", FileMode.Append, FileAccess.Write);
             StreamWriter streamWriter = new StreamWriter(fs);
 
-            string sEvent = string.Format("{0} -- {1}", LogItem, DateTime.Now.ToString());
-            streamWriter.WriteLine(sEvent);
+            streamWriter.WriteLine(string.Format("{0} -- {1}", LogItem, DateTime.Now.ToString()));
 
             // Close the stream writer for this output item
             streamWriter.Close();

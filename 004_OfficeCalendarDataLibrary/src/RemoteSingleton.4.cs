@@ -21,7 +21,7 @@ namespace OfficeCalendarDataLibrary
                 SQLSelect = "Select Top 1 TaskID from Tbl_Task where UserID = " + UserID + " and EntryID = ?";
                 cnn.Open();
                 cmd = new OleDbCommand(SQLSelect, cnn);
-                cmd.Parameters.AddWithValue("@EntryID", (object)EntryID ?? string.Empty);
+                cmd.Parameters.AddWithValue("@EntryID", EntryID ?? string.Empty);
                 rdr = cmd.ExecuteReader();
                 if (rdr.Read())
                 {
@@ -93,7 +93,7 @@ namespace OfficeCalendarDataLibrary
 
                 cnn.Open();
                 cmd = new OleDbCommand(SQLSelect, cnn);
-                cmd.Parameters.AddWithValue("@EntryID", (object)strEntryID ?? string.Empty);
+                cmd.Parameters.AddWithValue("@EntryID", strEntryID ?? string.Empty);
                 rdr = cmd.ExecuteReader();
                 while (rdr.Read())
                 {

@@ -258,11 +258,9 @@ namespace OfficeCalendarDataLibrary
 			OleDbConnection myConn = new OleDbConnection(connString);
 			try
 			{
-				string sSQL="Select * from Tbl_Appointment where UserID = "+AppUserID+"";
-				// This assignment replaces the earlier string. The explicit column list, limited to
-				// the user's own rows like the earlier string, is also what the command builder
-				// derives its INSERT and UPDATE statements from.
-				sSQL="SELECT Tbl_Appointment.AppointmentID, Tbl_Appointment.UserID, Tbl_Appointment.EntryID, Tbl_Appointment.Subject, Tbl_Appointment.Location, Tbl_Appointment.StartDate, Tbl_Appointment.EndDate, Tbl_Appointment.AllDayEvent, Tbl_Appointment.BillingInformation, Tbl_Appointment.Body, Tbl_Appointment.BusyStatus, Tbl_Appointment.Contacts, Tbl_Appointment.Categories, Tbl_Appointment.ConferenceServerAllowExternal, Tbl_Appointment.ConferenceServerPassword, Tbl_Appointment.Duration, Tbl_Appointment.EventAddress, Tbl_Appointment.Importance, Tbl_Appointment.IsOnlineMeeting, Tbl_Appointment.IsRecurring, ";
+				// The explicit column list, limited to the user's own rows, is what the command
+				// builder derives its INSERT and UPDATE statements from.
+				string sSQL="SELECT Tbl_Appointment.AppointmentID, Tbl_Appointment.UserID, Tbl_Appointment.EntryID, Tbl_Appointment.Subject, Tbl_Appointment.Location, Tbl_Appointment.StartDate, Tbl_Appointment.EndDate, Tbl_Appointment.AllDayEvent, Tbl_Appointment.BillingInformation, Tbl_Appointment.Body, Tbl_Appointment.BusyStatus, Tbl_Appointment.Contacts, Tbl_Appointment.Categories, Tbl_Appointment.ConferenceServerAllowExternal, Tbl_Appointment.ConferenceServerPassword, Tbl_Appointment.Duration, Tbl_Appointment.EventAddress, Tbl_Appointment.Importance, Tbl_Appointment.IsOnlineMeeting, Tbl_Appointment.IsRecurring, ";
 				sSQL+="Tbl_Appointment.Label, Tbl_Appointment.MeetingStatus, Tbl_Appointment.NetMeetingAutoStart, Tbl_Appointment.NetMeetingDocPathName, Tbl_Appointment.NetMeetingOrganizerAlias, Tbl_Appointment.NetMeetingServer, Tbl_Appointment.NetMeetingType, Tbl_Appointment.NetShowURL, Tbl_Appointment.Mileage, Tbl_Appointment.Sensitivity, Tbl_Appointment.OptionalAttendees, Tbl_Appointment.ReminderMinutesBeforeStart, Tbl_Appointment.ReminderOverrideDefault, Tbl_Appointment.ReminderPlaySound, Tbl_Appointment.ReminderSet, Tbl_Appointment.ReminderSoundFile, Tbl_Appointment.ReplyTime, Tbl_Appointment.RequiredAttendees, Tbl_Appointment.LastModifiedGMT, Tbl_Appointment.RecordAddedGMT, Tbl_Appointment.RecordDeletedGMT FROM Tbl_Appointment where Tbl_Appointment.UserID = ?";
 
 				myConn.Open();
@@ -277,18 +275,13 @@ namespace OfficeCalendarDataLibrary
 				// writes the table with that default name.
 				myAdapter.Fill(dsAppointment, "Table");
 
-				// The new list is discarded at once; ArrDBItems then refers to the caller's list.
-				// Because ClsAppointment items are objects, the quote stripping below changes the
-				// caller's items too.
-				System.Collections.ArrayList ArrDBItems=new System.Collections.ArrayList();
-				//get the appointment items from outlook
-				ArrDBItems=OutlookAppItems; 
-
 				DataRow drow;
 				DateTime CurSyncDate;
 				DataRow existingRow;
 
-				foreach(ClsAppointment objClsApp in ArrDBItems)					
+				// Because ClsAppointment items are objects, the quote stripping below changes the
+				// caller's items too.
+				foreach(ClsAppointment objClsApp in OutlookAppItems)					
 				{
 					
 					// Existence is decided per user and EntryID by CheckExistAppItem, not by

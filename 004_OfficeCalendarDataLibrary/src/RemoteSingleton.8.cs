@@ -43,12 +43,10 @@ namespace OfficeCalendarDataLibrary
 				DataSet contactsDS  = new DataSet();
 				contactsDA.Fill(contactsDS,"Table");
 				
-				ArrayList outlookList = new ArrayList();
-				outlookList =OutlookContactItems;
 				// Each element is cast to ClsContact, so any other type in the list throws
 				// InvalidCastException; that exception is not an OleDbException, so it escapes the
 				// catch below.
-				foreach (ClsContact oItems in outlookList)
+				foreach (ClsContact oItems in OutlookContactItems)
 				{
 					// A true result sends the item down the update path; a false result makes a
 					// new row from every mapped field.
@@ -385,8 +383,6 @@ namespace OfficeCalendarDataLibrary
 		/// </summary>
 		public void SetDBNoteItems(int NoteUserID, ref ArrayList OutlookNoteItems) 
 		{
-			ArrayList outlookList = new ArrayList();
-			outlookList = OutlookNoteItems;
 			OleDbConnection myConnection = new OleDbConnection(connString);
 			try 
 			{
@@ -394,7 +390,7 @@ namespace OfficeCalendarDataLibrary
 				// Body is assigned on the loop variable, which compiles only because ClsNotes is a
 				// reference type, so the quote stripping below also changes the objects in the
 				// caller's list.
-				foreach (ClsNotes oItems in outlookList) 
+				foreach (ClsNotes oItems in OutlookNoteItems) 
 				{
 					// Existence is checked with the item's own UserID and EntryID, not with the
 					// NoteUserID argument.

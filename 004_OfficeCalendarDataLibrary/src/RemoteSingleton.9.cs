@@ -39,15 +39,11 @@ namespace OfficeCalendarDataLibrary
                 // One connection stays open for the whole loop and is shared by every adapter
                 // created inside it.
                 cn.Open();       
-              ArrayList miList = new ArrayList();
-                  miList = OutlookAppItems;
                 // Read once before the loop, so every item is compared against the same sync
                 // point.
                 DateTime SyncDateTime = getSyncDate(username);
                     
-                // miList refers to the caller's list; the ArrayList created just before is
-                // replaced straight away.
-                foreach (ClsAppointment refData in miList)
+                foreach (ClsAppointment refData in OutlookAppItems)
                 {
                     // Existence is decided by the UserID and EntryID pair. The else branch relies
                     // on this check having found a row for that same pair.
@@ -202,7 +198,6 @@ namespace OfficeCalendarDataLibrary
                         // Assumes the pair matches at least one row. If several match, only the
                         // first is edited.
                         myDataRow = myDataSet2.Tables["Table"].Rows[0];
-                        DateTimeConvertNull(myDataRow["LastModifiedGMT"]);
                         // The comparison is strict. Example: modified at 10:05 UTC with a sync
                         // date of 10:00 means the row is updated. If the two times are equal, the
                         // item is skipped and its row is left unchanged.
@@ -336,13 +331,10 @@ namespace OfficeCalendarDataLibrary
 			OleDbConnection cn = new OleDbConnection(connString); 
 			try
 			{
-				ArrayList miList = new ArrayList();
-					miList = AppRecurList;
-				
 				cn.Open();
 				// Each iteration creates its own adapter and builder, so one item's rows never
 				// affect another's.
-				foreach (ClsAppReoccurence refData in miList)
+				foreach (ClsAppReoccurence refData in AppRecurList)
 				{
 					string SqlStr = "Select * from Tbl_Appointment_Reoccurrence where AppointmentID = ?";
 

@@ -20,11 +20,6 @@ namespace OfficeCalendarDataLibrary
 		public RemoteSingleton()
 		{
 			connString = GetConnString();
-
-			ClsAppointment appt = new ClsAppointment();
-
-			appt.RecDuration = 34;
-			appt = null;
 		}
 
 		public string GetServerVersionNumber()

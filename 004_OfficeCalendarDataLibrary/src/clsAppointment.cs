@@ -573,8 +573,7 @@ namespace OfficeCalendarDataLibrary
 		{
 			get
 			{
-				int c = _exception.Count;
-				return c;
+				return _exception.Count;
 			}
 		}
 
