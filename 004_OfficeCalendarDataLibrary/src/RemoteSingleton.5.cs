@@ -57,8 +57,8 @@ namespace OfficeCalendarDataLibrary
 					ClsAppReoccurence RecurringAppItem = new ClsAppReoccurence();
 
 					// Convert.ToInt64, ToInt32, ToDateTime and ToBoolean throw on DBNull, so a
-					// null in any of these columns ends the loop; the exception is caught below
-					// and the list keeps only the rows read before it.
+					// null in any of these columns ends the loop; the error is shown in a box and
+					// rethrown to the caller.
 					RecurringAppItem.AppointmentID = Convert.ToInt64(reader["AppointmentID"]);
 					RecurringAppItem.StartTime = Convert.ToDateTime(reader["StartTime"]);
 					RecurringAppItem.EndTime = Convert.ToDateTime(reader["EndTime"]);
@@ -222,8 +222,7 @@ namespace OfficeCalendarDataLibrary
 
 				myConnection.Open();
 				OleDbDataAdapter myOleDbDataAdapter = new OleDbDataAdapter(myQuery, myConnection);
-				// If Open or Fill throws, the flag columns are never added and the caller receives
-				// a table without RemoveFromOC, RemoveFromOL and FoundInOL.
+				// If Open or Fill throws, the error is shown in a box and rethrown to the caller.
 				myOleDbDataAdapter.Fill(myDataTable);
 				// The flags are added only after Fill, so they come after all the query's columns
 				// and are not part of the result set.

@@ -29,8 +29,8 @@ namespace OfficeCalendarDataLibrary
         /// </summary>
         public ArrayList GetDBModifiedContactItems(Int32 ContactUserID)
 		{
-            // The list is created before the try block so that every exit (the early return, the
-            // catch path and the normal end) returns a list and never null.
+            // The list is created before the try block so that both the early return and the
+            // normal end return a list and never null.
             ArrayList MyArrayList = new System.Collections.ArrayList();
             // Each call builds its own connection from the shared connString, so no connection
             // object is ever shared between methods or calls.
@@ -86,8 +86,7 @@ namespace OfficeCalendarDataLibrary
 					
 					// Most text and date columns go through ConvertNull. The casts then require
 					// the returned object to be of exactly the cast type, otherwise the cast
-					// throws, the catch shows the message, and only the contacts read before this
-					// row are returned.
+					// throws; the error is shown in a box and rethrown to the caller.
 					MyClsContact.Account = (string)ConvertNull(dtrReader["Account"]);
 					MyClsContact.Anniversary = (DateTime)ConvertNull(dtrReader["Anniversary"]);
 					MyClsContact.AssistantName = (string)ConvertNull(dtrReader["AssistantName"]);
@@ -228,8 +227,8 @@ namespace OfficeCalendarDataLibrary
                 }
             }
             
-            // The list is returned after the finally block, so the caller always receives it,
-            // whether or not an error occurred.
+            // Reached only when no error occurred; an error is shown in a box and rethrown to the
+            // caller.
             return MyArrayList;
 		}
         /// <summary>
@@ -275,8 +274,8 @@ namespace OfficeCalendarDataLibrary
 					ClsNotes MyClsNotes = new ClsNotes();
 
 					// UserID and the geometry and colour fields use Convert.ToInt32 directly. A
-					// DBNull in any of them throws, the catch shows the message, and the method
-					// returns only the notes read before that row.
+					// DBNull in any of them throws; the error is shown in a box and rethrown to the
+					// caller.
 					MyClsNotes.UserID = System.Convert.ToInt32(dtrReader["UserID"]);
 					// EntryID, Body, Categories and CreationTime go through ConvertNull, so they
 					// follow the same null handling as the contact fields.
@@ -304,8 +303,7 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch (Exception ex) 
 			{ 
-				// The error is only displayed. The method continues to its return and hands back
-				// the notes collected so far.
+				// The error is shown in a box and rethrown to the caller.
 				MessageBox.Show(ex.Message, "GetDBModifiedNoteItems");
 				throw;
 			}
@@ -320,8 +318,7 @@ namespace OfficeCalendarDataLibrary
                 }
             }
             
-            // The caller gets an empty list both when the sync date fails the threshold test and
-            // when an error occurs before any row is read.
+            // The caller gets an empty list when the sync date fails the threshold test.
             return MyArrayList;
 		}
         /// <summary>
@@ -434,8 +431,7 @@ namespace OfficeCalendarDataLibrary
 				}
 			}
             
-			// The list is empty when the user has no deleted appointments, or when an error occurs
-			// before the first row is added.
+			// The list is empty when the user has no deleted appointments.
 			return MyArrayList;
 		}
         /// <summary>
@@ -472,7 +468,7 @@ namespace OfficeCalendarDataLibrary
                     ClsContact MyClsContact = new ClsContact();
 
                     // The casts on ConvertNull's result require it to return the cast type; any
-                    // other value throws, and only the contacts read before this row are returned.
+                    // other value throws; the error is shown in a box and rethrown to the caller.
                     MyClsContact.Account = (string)ConvertNull(dtrReader["Account"]);
                     MyClsContact.Anniversary = (DateTime)ConvertNull(dtrReader["Anniversary"]);
                     MyClsContact.AssistantName = (string)ConvertNull(dtrReader["AssistantName"]);
@@ -604,7 +600,7 @@ namespace OfficeCalendarDataLibrary
                 }
             }
 
-            // Returned after finally on every path, so callers never receive null.
+            // Returned after finally, so callers never receive null.
             return MyArrayList;
         }
         /// <summary>
@@ -661,7 +657,7 @@ namespace OfficeCalendarDataLibrary
 			}
 			catch (Exception ex) 
 			{ 
-				// The error is only displayed; the notes mapped before the failure are returned.
+				// The error is shown in a box and rethrown to the caller.
 				MessageBox.Show(ex.Message, "GetDBDeletedNoteItems");
 				throw;
 			}
@@ -675,8 +671,7 @@ namespace OfficeCalendarDataLibrary
 				}
 			}
             
-			// Returns an empty list when nothing matches or when an error occurs before the first
-			// note is added.
+			// Returns an empty list when nothing matches.
 			return MyArrayList;
 		}
        /// <summary>
@@ -795,8 +790,7 @@ namespace OfficeCalendarDataLibrary
             }
 
             
-            // The caller receives the table with its three flag columns, unless an error occurred
-            // before they were added.
+            // The caller receives the table with its three flag columns.
             return MyDatatable;
 		}
 

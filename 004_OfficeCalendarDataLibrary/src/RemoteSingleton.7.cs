@@ -63,7 +63,7 @@ namespace OfficeCalendarDataLibrary
 				MyAdapter.SelectCommand.Parameters.Add("@SyncDate", OleDbType.Date).Value = syncdate;
 				MyAdapter.Fill(adsContactCol);
 				// The flag columns are added only after Fill has built the schema from the query.
-				// If Fill throws, the returned table has no flag columns at all.
+				// If Fill throws, the error is shown in a box and rethrown to the caller.
 				adsContactCol.Columns.Add(removeFromOCColumn); 
 				adsContactCol.Columns.Add(removeFromOLColumn);
 				adsContactCol.Columns.Add(foundInOLColumn);
@@ -140,8 +140,8 @@ namespace OfficeCalendarDataLibrary
 				MyAdapter.SelectCommand.Parameters.AddWithValue("@UserID", NotesUserID);
 				MyAdapter.SelectCommand.Parameters.Add("@SyncDate", OleDbType.Date).Value = syncdate;
 				MyAdapter.Fill(adsNotesCol);
-				// Flag columns are appended after Fill, so a failed Fill returns a table without
-				// them.
+				// Flag columns are appended after Fill; if Fill throws, the error is shown in a box
+				// and rethrown to the caller.
 				adsNotesCol.Columns.Add(removeFromOCColumn); 
 				adsNotesCol.Columns.Add(removeFromOLColumn);
 				adsNotesCol.Columns.Add(foundInOLColumn);
