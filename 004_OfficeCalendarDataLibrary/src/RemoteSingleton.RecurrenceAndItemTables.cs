@@ -6,8 +6,8 @@
  * and closes the connection in finally, so no connection or reader is shared between calls. The
  * DataTable methods append three Boolean flag columns, RemoveFromOC, RemoveFromOL and FoundInOL,
  * and preset them per row. Date cutoffs come from getSyncStartDate or getSyncDate applied to
- * GetDBUserName of the same ID. Errors are shown in a MessageBox; the recurrence, appointment
- * table and modified appointment reads then rethrow them, the others return an empty or partly
+ * GetDBUserName of the same ID. Errors are shown in a MessageBox; the appointment recurrence,
+ * appointment table and modified appointment reads then rethrow them, the others return an empty or partly
  * filled result.
  */
 using System;
